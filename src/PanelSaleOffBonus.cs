@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PanelSaleOffBonus : PanelBase
+{
+    public void Exit()
+    {
+        PanelManager.instance.ExitPanel();
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PanelSkin : PanelBase
+{
+    public override void OnEnter()
+    {
+        base.OnEnter();
+    }
+
+    public void Exit()
+    {
+        PanelManager.instance.ExitPanel();
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Sliver : MonoBehaviour {
+    public static Sliver instance;
+    public Text sliverText;
+    bool ani;
+    private void Awake()
+    {
+        instance = this;
+         DataManager.OnSliverChange += ShowSliver;
+    }
+    void Start()
+    {
+        ShowSliver();
+    }
+    void ShowSliver()
+    {
+        sliverText.text = DataManager.GetSliverCount().ToString();
+    }
+    public void ButtonAdd()
+    {
+        AudioManager.instance.PlaySound(SoundName.ButtonClick);
+        PanelManager.instance.EnterPanel(PanelType.GoldShop);
+    }
+}
