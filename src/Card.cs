@@ -1018,7 +1018,7 @@ public class Card : MonoBehaviour
     public void SetLeaf(bool showLeaf, bool isAni, int leafIndex)
     {
         specialValue = leafIndex;
-        isMoss = showLeaf;
+        isLeaf = showLeaf;
 
         if (showLeaf)
         {

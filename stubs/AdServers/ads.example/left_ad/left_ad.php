@@ -1,0 +1,1 @@
+http://market.example/details?id=com.example.farmsort*http://ads.example/img/ad.png*http://market.example/details?id=com.example.cardsort*http://ads.example/img/ad.png

@@ -1,0 +1,1 @@
+games*Game 1*http://www.ads.example/img/icon.png*http://market.example/details?id=com.example.game1*0*0*Game 2*http://www.ads.example/img/icon.png*http://market.example/details?id=com.example.game2*0*0*Game 3*http://www.ads.example/img/icon.png*http://market.example/details?id=com.example.game3*0*0
