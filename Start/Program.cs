@@ -26,6 +26,25 @@ public static class Program
 {
     public static void Main()
     {
+        Prepare();
+        Host.Output = Console.WriteLine;
+        Scene.Build();
+        Host.Run(1);
+        string line;
+        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+        {
+            if (line.Trim().Length > 0)
+                Console.WriteLine("> " + line.Trim());
+            Execute(line);
+        }
+    }
+
+    /// <summary>
+    /// Points AD_SERVERS at stubs/AdServers of the checkout and UNITY_PREFS_DIR at Prefs beside the
+    /// program, unless they are set.
+    /// </summary>
+    public static void Prepare()
+    {
         if (Environment.GetEnvironmentVariable("AD_SERVERS") == null)
         {
             DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
@@ -40,27 +59,25 @@ public static class Program
             Directory.CreateDirectory(prefs);
             Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", prefs);
         }
-        Host.Output = Console.WriteLine;
-        Scene.Build();
-        Host.Run(1);
-        string line;
-        while ((line = Console.ReadLine()) != null)
+    }
+
+    /// <summary>
+    /// Runs one typed line (quit aside) and then half a second of frames; what it says goes to
+    /// Host.Output.
+    /// </summary>
+    public static void Execute(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+            return;
+        try
         {
-            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || words[0].StartsWith("#"))
-                continue;
-            Console.WriteLine("> " + line.Trim());
-            if (words[0] == "quit")
-                break;
-            try
-            {
-                if (Command(words))
-                    Host.Run(0.5f);
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("error: " + (e.InnerException ?? e).Message);
-            }
+            if (Command(words))
+                Host.Run(0.5f);
+        }
+        catch (Exception e)
+        {
+            Host.Report("error: " + (e.InnerException ?? e).Message);
         }
     }
 
@@ -81,13 +98,12 @@ public static class Program
                 Host.PressKey(Enum.Parse<KeyCode>(words[1], true));
                 return true;
             case "tap":
-                Tap(words);
-                return true;
+                return Tap(words);
         }
         int dot = words[0].IndexOf('.');
         if (dot < 0)
         {
-            Console.WriteLine("unknown command: " + words[0]);
+            Host.Report("unknown command: " + words[0]);
             return false;
         }
         return Press(words[0].Substring(0, dot), words[0].Substring(dot + 1), words.Length > 1 ? string.Join(" ", words.Skip(1)) : null);
@@ -95,39 +111,59 @@ public static class Program
 
     static bool Press(string typeName, string methodName, string arg)
     {
+        if (typeName == nameof(SystemNotify))
+        {
+            Host.Report("refused: SystemNotify takes calls from the Android side only");
+            return false;
+        }
         List<MonoBehaviour> all = Scene.Roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).Where(c => c.GetType().Name == typeName).ToList();
         if (all.Count == 0)
         {
-            Console.WriteLine("refused: no " + typeName + " in the scene");
+            Host.Report("refused: no " + typeName + " in the scene");
             return false;
         }
-        MethodInfo m = Scene.Method(all[0].GetType(), methodName, arg);
+        Type type = all[0].GetType();
+        MethodInfo m = Scene.Method(type, methodName, arg);
         string pick = null;
-        if (m == null && arg != null && (m = Scene.Method(all[0].GetType(), methodName, null)) != null)
+        if (m == null && arg != null && (m = Scene.Method(type, methodName, null)) != null)
         {
             pick = arg;
             arg = null;
         }
-        if (m == null)
+        // A handler that takes what no typed line gives is reached through the component's own
+        // Button, which the game's code wired itself (LoadIcon.Button).
+        bool own = m == null;
+        if (own && !type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Any(x => x.Name == methodName))
         {
-            Console.WriteLine("refused: " + typeName + " has no method " + methodName + (arg == null ? "()" : "(" + arg + ")"));
+            Host.Report("refused: " + typeName + " has no method " + methodName + (arg == null ? "()" : "(" + arg + ")"));
             return false;
         }
         List<MonoBehaviour> active = all.Where(c => c.enabled && c.gameObject.activeInHierarchy && (pick == null || Picks(c, pick))).ToList();
         if (active.Count == 0)
         {
-            Console.WriteLine("refused: " + typeName + (pick == null ? "" : " " + pick) + " is not active");
+            Host.Report("refused: " + typeName + (pick == null ? "" : " " + pick) + " is not active");
             return false;
         }
         if (!Scene.EventSystem.activeSelf)
         {
-            Console.WriteLine("refused: input is off (EventSystem inactive)");
+            Host.Report("refused: input is off (EventSystem inactive)");
             return false;
         }
-        Scene.Wire wire = Scene.Wired.Where(w => active.Any(c => c == w.target) && w.method == methodName && string.Equals(w.arg, arg, StringComparison.OrdinalIgnoreCase))
-            .OrderBy(w => !w.button.gameObject.activeInHierarchy).FirstOrDefault();
-        if (wire != null)
-            wire.button.onClick.Invoke();
+        List<Button> wired = Scene.Wired.Where(w => active.Any(c => c == w.target) && w.method == methodName && string.Equals(w.arg, arg, StringComparison.OrdinalIgnoreCase)).Select(w => w.button).ToList();
+        Button button = own ? active.Select(c => c.GetComponent<Button>()).FirstOrDefault(b => b != null && !Scene.Wired.Any(w => w.button == b))
+            : wired.FirstOrDefault(b => b.gameObject.activeInHierarchy);
+        if (!own && button == null && wired.Count > 0)
+        {
+            Host.Report("refused: the button for " + typeName + "." + methodName + " is not shown");
+            return false;
+        }
+        if (button != null)
+            button.onClick.Invoke();
+        else if (own)
+        {
+            Host.Report("refused: no button calls " + typeName + "." + methodName);
+            return false;
+        }
         else
             m.Invoke(active[0], arg == null ? null : new[] { Scene.Parse(arg, m.GetParameters()[0].ParameterType) });
         return true;
@@ -139,23 +175,24 @@ public static class Program
         return c.gameObject.name == pick || (index != null && index.GetValue(c).ToString() == pick);
     }
 
-    static void Tap(string[] words)
+    static bool Tap(string[] words)
     {
         GameManager game = GameManager.instance;
         if (game == null || !game.gameObject.activeInHierarchy)
         {
-            Console.WriteLine("refused: the Play screen is not active");
-            return;
+            Host.Report("refused: the Play screen is not active");
+            return false;
         }
         string cell = string.Join(" ", words.Skip(1));
         GameObject card = cell == "hand" ? game.handCardList.LastOrDefault() : cell == "used" ? game.usedCardList.FirstOrDefault()
             : game.tableCardList.FirstOrDefault(c => Cell(c.GetComponent<Card>()) == cell);
         if (card == null && cell != "save")
         {
-            Console.WriteLine("refused: no card at " + cell);
-            return;
+            Host.Report("refused: no card at " + cell);
+            return false;
         }
         Host.Touch(Camera.main.WorldToScreenPoint(card == null ? game.savePos : card.transform.position));
+        return true;
     }
 
     static string Cell(Card card)
@@ -167,17 +204,17 @@ public static class Program
     {
         SceneManager scenes = SceneManager.instance;
         GameObject[][] screens = { scenes.mainGo, scenes.levelGo, scenes.playGo, scenes.feedGo };
-        Console.WriteLine("screen: " + string.Join(", ", screens.Where(s => s[0].activeSelf).Select(s => s[0].name)));
-        Console.WriteLine("panels: " + string.Join(", ", PanelManager.instance.GetComponentsInChildren<PanelBase>().Select(p => p.name)));
+        Host.Report("screen: " + string.Join(", ", screens.Where(s => s[0].activeSelf).Select(s => s[0].name)));
+        Host.Report("panels: " + string.Join(", ", PanelManager.instance.GetComponentsInChildren<PanelBase>().Select(p => p.name)));
         foreach (GameObject root in Scene.Roots.Where(r => r.activeSelf))
         {
             string texts = string.Join(" | ", root.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text));
             string buttons = string.Join(", ", Scene.Wired.Where(w => w.button.gameObject.activeInHierarchy && Under(w.button.transform, root.transform))
                 .Select(w => w.target.GetType().Name + "." + w.method + (w.arg == null ? "" : " " + w.arg)).Distinct());
             if (texts.Length > 0)
-                Console.WriteLine(root.name + " texts: " + texts);
+                Host.Report(root.name + " texts: " + texts);
             if (buttons.Length > 0)
-                Console.WriteLine(root.name + " buttons: " + buttons);
+                Host.Report(root.name + " buttons: " + buttons);
         }
     }
 

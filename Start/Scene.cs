@@ -286,7 +286,7 @@ public static partial class Scene
         Dictionary<string, PanelBase> list = new Dictionary<string, PanelBase>();
         foreach (string name in Enum.GetNames(typeof(PanelType)))
         {
-            string type = name == "Level" || name == "LevelHard" ? "PanelLevel" : name == "BoxBonus" ? "PanelBoxBonusPanel" : "Panel" + name;
+            string type = name.StartsWith("Level") ? "PanelLevel" : name == "BoxBonus" ? "PanelBoxBonusPanel" : name == "BoxBonusPanel" ? "PanelBase" : "Panel" + name;
             GameObject go = Node(name, manager.gameObject, false);
             PanelBase p = (PanelBase)go.AddComponent(typeof(PanelBase).Assembly.GetType(type) ?? typeof(PanelBase));
             p.canvas = go.AddComponent<CanvasGroup>();
@@ -295,7 +295,6 @@ public static partial class Scene
             p.button = new GameObject[0];
             p.particle = new GameObject[0];
             list[name] = p;
-            Txt(body, "Title", name);
             SetPanel(p, body, manager);
         }
         return list;
@@ -326,7 +325,7 @@ public static partial class Scene
                 pause.soundOff = Btn(body, "SoundOff", pause, "ChangeSoundVolume", "true");
                 pause.AdGo = Btn(body, "AD", pause, "OpenAD");
                 pause.adImage = pause.AdGo.GetComponent<Image>();
-                Lang(body, "Text", "Pause|Pausa|Pausa|إيقاف|Pause|ポーズ|Pause|일시 정지|暫停|विराम|Пауза|Pausa");
+                Lang(body, "Title", "Pause|Pausa|Pausa|إيقاف|Pause|ポーズ|Pause|일시 정지|暫停|विराम|Пауза|Pausa");
                 break;
             case PanelLevel level:
                 level.font = Fonts(2);

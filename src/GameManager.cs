@@ -1,7 +1,6 @@
 using DG.Tweening;
 using System;
 using System.Collections;
-using System.IO;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -127,16 +126,15 @@ public class GameManager : MonoBehaviour
 
     private string LevelText()
     {
-        string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Levels");
-        string file = Path.Combine(dir, DataManager.stage + ".txt");
-        if (!File.Exists(file))
+        TextAsset level = Resources.Load<TextAsset>("Levels/" + DataManager.stage);
+        if (level == null)
         {
             int count = 0;
-            while (File.Exists(Path.Combine(dir, (count + 1) + ".txt")))
+            while (Resources.Load<TextAsset>("Levels/" + (count + 1)) != null)
                 count++;
-            file = Path.Combine(dir, ((DataManager.stage - 1) % count + 1) + ".txt");
+            level = Resources.Load<TextAsset>("Levels/" + ((DataManager.stage - 1) % count + 1));
         }
-        return File.ReadAllText(file);
+        return level.text;
     }
 
     private void Deal(string level)
@@ -314,11 +312,11 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private bool FirstTime(string tip)
+    private bool FirstTime(string key)
     {
-        if (PlayerPrefs.GetInt(tip) != 0)
+        if (PlayerPrefs.GetInt(key) != 0)
             return false;
-        PlayerPrefs.SetInt(tip, 1);
+        PlayerPrefs.SetInt(key, 1);
         return true;
     }
 

@@ -53,7 +53,7 @@ public class PanelBase : MonoBehaviour
         for (int i = 0; i < sequence.Length; i++)
             sequence[i].Complete();
         panel.DOKill();
-        panel.DOScale(Vector3.zero, 0.3f).SetEase(Ease.InBack).Play().OnComplete(() =>
+        panel.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).Play().OnComplete(() =>
         {
             panel.localScale = Vector3.one;
             gameObject.SetActive(false);

@@ -24,7 +24,7 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal bool playing, started, done, killed, inSequence;
         internal TweenCallback onStart, onUpdate, onComplete, onKill;
-        const float Eps = 1e-4f;        // the simulated clock sums float steps
+        internal const float Eps = 1e-4f;       // the simulated clock sums float steps
 
         internal Tween(object target, float duration)
         {
@@ -175,7 +175,7 @@ namespace DG.Tweening
             float time = e >= 1 ? float.PositiveInfinity : e * tail;
             foreach (var item in items)
             {
-                if (time >= item.Key)
+                if (time >= item.Key - Eps)
                     item.Value.Goto(time - item.Key);
             }
         }
