@@ -122,8 +122,9 @@ public static partial class Scene
         strength.icon = new[] { Img(strength.gameObject, "Heart").gameObject, Img(strength.gameObject, "Unlimited").gameObject };
         strength.timerText = Txt(strength.gameObject, "Timer");
         strength.fullText = Txt(strength.gameObject, "Full", "Full").gameObject;
-        ShowUnlimitedTime unlimited = Txt(strength.gameObject, "UnlimitedTime").gameObject.AddComponent<ShowUnlimitedTime>();
-        unlimited.time = unlimited.GetComponent<Text>();
+        // The countdown sits on the unlimited icon, which Strength shows within the unlimited day.
+        ShowUnlimitedTime unlimited = strength.icon[1].AddComponent<ShowUnlimitedTime>();
+        unlimited.time = Txt(strength.icon[1], "Time");
         GameObject icons = Rect(level, "Icons", 100, 600);
         PiggyBankIcon piggy = Img(icons, "PiggyBank").gameObject.AddComponent<PiggyBankIcon>();
         Click(piggy.gameObject, piggy, "Enter");

@@ -139,7 +139,8 @@ namespace UnityEngine
     {
         // The phone's language; tests may set it.
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
+        // The installed package, read-only on a phone: what is written there never reaches Resources.
+        public static string dataPath => Path.Combine(PlayerPrefs.Dir, "base.apk");
 
         public static string persistentDataPath
         {
