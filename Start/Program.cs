@@ -16,6 +16,8 @@ using UnityEngine.UI;
 ///   tap LAYER ROW COLUMN          touch the table card in that cell (Play screen)
 ///   tap hand | tap used | tap save  touch the hand pile, the used pile, the save slot (Play screen)
 ///   key KEYCODE                   press a key (Escape is the phone's back button)
+///   scroll DY                     drag the shown scroll view (the map) DY units up, down if
+///                                 negative, at most 100 units a frame
 ///   wait SECONDS                  let time pass
 ///   show                          the active screen, the open panels, visible texts and buttons
 ///   quit
@@ -99,6 +101,8 @@ public static class Program
                 return true;
             case "tap":
                 return Tap(words);
+            case "scroll":
+                return Scroll(float.Parse(words[1], CultureInfo.InvariantCulture));
         }
         int dot = words[0].IndexOf('.');
         if (dot < 0)
@@ -192,6 +196,24 @@ public static class Program
             return false;
         }
         Host.Touch(Camera.main.WorldToScreenPoint(card == null ? game.savePos : card.transform.position));
+        return true;
+    }
+
+    static bool Scroll(float dy)
+    {
+        ScrollRect scroll = Scene.Roots.Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<ScrollRect>()).FirstOrDefault(s => s.content != null);
+        if (scroll == null || !Scene.EventSystem.activeSelf)
+        {
+            Host.Report(scroll == null ? "refused: no scroll view is shown" : "refused: input is off (EventSystem inactive)");
+            return false;
+        }
+        // The finger moves at most 100 units a frame.
+        int frames = (int)Math.Ceiling(Math.Abs(dy) / 100);
+        for (int i = 0; i < frames; i++)
+        {
+            Host.Drag(scroll, dy / frames);
+            Host.Step(0.05f);
+        }
         return true;
     }
 

@@ -95,11 +95,15 @@ public static partial class Scene
         loadIcon.slot = loadIcon.gameObject;
         Menu(main, panels);
 
-        // Level: the map (content with three recycled sections and the boxes), the top bar.
+        // Level: the map (a scroll view whose content holds three recycled sections of 22 levels, one
+        // 66-level page, and the boxes), the top bar.
         GameObject map = Node("Map", level);
         LevelButtonManager levels = Rect(map, "Content", 720, 5884.49f).AddComponent<LevelButtonManager>();
         levels.transform.localPosition = new Vector3(0, 31260, 0);
         levels.eventSystem = EventSystem;
+        ScrollRect scroll = map.AddComponent<ScrollRect>();
+        scroll.content = (RectTransform)levels.transform;
+        scroll.onValueChanged.AddListener(v => levels.OnMove());
         GameObject light = Img(levels.gameObject, "Light").gameObject;
         Img(light, "Effect");
         levels.mapSliced = new GameObject[3];

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Keeps three map sections on screen and recycles them as the player scrolls: a section that
-/// leaves one end is moved to the other end by one section height. Each section covers buttonCount
-/// levels.
+/// leaves one end is moved to the other end by height. The three sections together cover buttonCount
+/// levels (one page, height tall), so a moved section shows the levels one page further.
 /// </summary>
 public class LevelButtonManager : MonoBehaviour
 {
@@ -129,7 +129,7 @@ public class LevelButtonManager : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         // posY is the scroll baseline: content y minus half of how far the mid section exceeds
-        // 1280. A section 5884.49 tall gives 2302.245.
+        // 1280. A section a third of 5884.49 tall gives 340.75.
         posY = transform.localPosition.y - (midMap.GetComponent<RectTransform>().sizeDelta.y - 1280) / 2;
         transform.localPosition += new Vector3(0, distance * 80, 0);
         OnMove();
@@ -213,7 +213,7 @@ public class LevelButtonManager : MonoBehaviour
     {
 
         // Only one panel opens per call, in this priority order. The piggy bank tip shows once,
-        // through a PlayerPrefs flag, and only while stage 7 is still locked.
+        // through a PlayerPrefs flag, and only once stage 7 is open.
         if (IsOpenBox())
         {
             PanelManager.instance.EnterPanel(PanelType.BoxBonus);

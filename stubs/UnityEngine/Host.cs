@@ -134,6 +134,14 @@ namespace UnityEngine
             Input.down = true;
         }
 
+        // A finger dragging the scroll view up by dy (down when negative): the content follows and
+        // onValueChanged reports the content's position.
+        public static void Drag(UI.ScrollRect scroll, float dy)
+        {
+            scroll.content.localPosition += new Vector3(0, dy, 0);
+            scroll.onValueChanged.Invoke(scroll.content.anchoredPosition);
+        }
+
         internal static List<GameObject> All()
         {
             var list = new List<GameObject>();

@@ -43,8 +43,15 @@ namespace UnityEngine.UI
         public Color effectColor = new Color(0, 0, 0, 0.5f);
     }
 
+    // A drag (Host.Drag) moves content and raises onValueChanged.
     public class ScrollRect : MonoBehaviour
     {
+        public RectTransform content;
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+
+        public class ScrollRectEvent : UnityEvent<Vector2>
+        {
+        }
     }
 
     public class CanvasScaler : MonoBehaviour
@@ -67,6 +74,21 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction call in calls.ToArray())
                 call();
+        }
+    }
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => calls.Add(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in calls.ToArray())
+                call(arg0);
         }
     }
 }
