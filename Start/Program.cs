@@ -151,7 +151,7 @@ public static class Program
         }
         List<Button> wired = Scene.Wired.Where(w => active.Any(c => c == w.target) && w.method == methodName && string.Equals(w.arg, arg, StringComparison.OrdinalIgnoreCase)).Select(w => w.button).ToList();
         Button button = own ? active.Select(c => c.GetComponent<Button>()).FirstOrDefault(b => b != null && !Scene.Wired.Any(w => w.button == b))
-            : wired.FirstOrDefault(b => b.gameObject.activeInHierarchy);
+            : wired.FirstOrDefault(b => b.enabled && b.gameObject.activeInHierarchy);
         if (!own && button == null && wired.Count > 0)
         {
             Host.Report("refused: the button for " + typeName + "." + methodName + " is not shown");
@@ -209,7 +209,7 @@ public static class Program
         foreach (GameObject root in Scene.Roots.Where(r => r.activeSelf))
         {
             string texts = string.Join(" | ", root.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text));
-            string buttons = string.Join(", ", Scene.Wired.Where(w => w.button.gameObject.activeInHierarchy && Under(w.button.transform, root.transform))
+            string buttons = string.Join(", ", Scene.Wired.Where(w => w.button.enabled && w.button.gameObject.activeInHierarchy && Under(w.button.transform, root.transform))
                 .Select(w => w.target.GetType().Name + "." + w.method + (w.arg == null ? "" : " " + w.arg)).Distinct());
             if (texts.Length > 0)
                 Host.Report(root.name + " texts: " + texts);

@@ -172,10 +172,11 @@ public static partial class Scene
         coin.AddComponent<AnimalGoldAni>();
         for (int i = 0; i < 7; i++)
         {
-            GameObject slot = Btn(farm.menuSlot[0], "Animal" + i, farm, "BuyAnimal", i.ToString());
+            // The price is the buy button, so a locked animal (price hidden) cannot be bought.
+            GameObject slot = Img(farm.menuSlot[0], "Animal" + i).gameObject;
             Btn(slot, "Info", farm, "ShowAnimalPanel", i.ToString());
             farm.animalImage[i] = slot.GetComponent<Image>();
-            farm.animalPriceGo[i] = Node("Price", slot);
+            farm.animalPriceGo[i] = Btn(slot, "Price", farm, "BuyAnimal", i.ToString());
             farm.animalPrice[i] = Txt(farm.animalPriceGo[i], "Text");
             farm.animalLock[i] = Img(slot, "Lock").gameObject;
             slot = Btn(farm.menuSlot[1], "Food" + i, farm, "BuyFood", i.ToString());

@@ -12,7 +12,6 @@ public class AnimalGoldAni : MonoBehaviour
         {
             DataManager.ChangeSliverCount(value);
             AudioManager.instance.PlaySound(SoundName.GoldCollcet);
-            animal.ShowAnimalStatus();
             Destroy(gameObject);
         });
     }

@@ -169,7 +169,7 @@ public class FeedController : MonoBehaviour
                 DataManager.ChangeAniCount(animalType, 1);
                 // After the increment, the count is the new animal's 1-based index.
                 AddAnimal(animalType, DataManager.GetAniCount(animalType));
-                DataManager.ResetAnimalTime(animalType, DataManager.GetAnimalTime(animalType, DataManager.GetAniCount(animalType)));
+                DataManager.ResetAnimalTime(animalType, DataManager.GetAniCount(animalType));
             }
             else {
                 PanelManager.instance.EnterPanel(PanelType.FarmCapacity);
