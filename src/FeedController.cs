@@ -45,6 +45,7 @@ public class FeedController : MonoBehaviour
     /// One list per type, created in AddAnimal; slots stay null for types never spawned.
     /// </summary>
     List<GameObject>[] animalList = new List<GameObject>[7];
+    bool isStarted;
 
     void Awake() {
         instance = this;
@@ -74,6 +75,7 @@ public class FeedController : MonoBehaviour
         }
         // Polls once a second to show or hide the collect button.
         InvokeRepeating("SetCollet", 0, 1);
+        isStarted = true;
     }
     void OnEnable() {
         for (int i = 0; i < animalList.Length; i++) {
@@ -94,6 +96,9 @@ public class FeedController : MonoBehaviour
         if (DataManager.GetAnimalAllCount() + bonus.Count <= DataManager.GetFarmCapacity()) {
             for (int i = 0; i < bonus.Count; i++) {
                 DataManager.ChangeAniCount(bonus[i] - 1, 1);
+                // Start builds the first visit's animals from the counts; later ones appear here.
+                if (isStarted)
+                    AddAnimal(bonus[i] - 1, DataManager.GetAniCount(bonus[i] - 1));
             }
             bonus.Clear();
         }

@@ -215,6 +215,8 @@ public class FarmTests
         Assert.Equal(1, DataManager.GetAniCount(0));
         Assert.Equal(1, DataManager.GetAniCount(2));
         Assert.Empty(FeedController.bonus);
+        // The farm had started, so the bonus animals are put on it at once.
+        Assert.Equal(2, FeedController.instance.transform.Find("Farm").GetComponentsInChildren<Animal>().Length);
 
         // The next level costs 12 gold.
         Game.Type("PanelFarmCapacity.Expand");
