@@ -142,7 +142,7 @@ public static class Program
             Host.Report("refused: " + typeName + " has no method " + methodName + (arg == null ? "()" : "(" + arg + ")"));
             return false;
         }
-        List<MonoBehaviour> active = all.Where(c => c.enabled && c.gameObject.activeInHierarchy && (pick == null || Picks(c, pick))).ToList();
+        List<MonoBehaviour> active = all.Where(c => c.enabled && c.gameObject.activeInHierarchy && Touchable(c.transform) && (pick == null || Picks(c, pick))).ToList();
         if (active.Count == 0)
         {
             Host.Report("refused: " + typeName + (pick == null ? "" : " " + pick) + " is not active");
@@ -170,6 +170,18 @@ public static class Program
         }
         else
             m.Invoke(active[0], arg == null ? null : new[] { Scene.Parse(arg, m.GetParameters()[0].ParameterType) });
+        return true;
+    }
+
+    // A panel paused under another one (PanelBase.OnPause) lets no touch through.
+    static bool Touchable(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && !group.blocksRaycasts)
+                return false;
+        }
         return true;
     }
 
