@@ -233,6 +233,7 @@ public class GameManager : MonoBehaviour
             PanelLevel.isUseLevelTool[2] = false;
             AddHandCard(NewCard(5));
         }
+        Debug.Log("Deal " + tableCardList.Count + " table cards and " + handCardList.Count + " hand cards; goals: " + targetCard + " gold, " + blueCardCount + " blue, combo " + targetCombo + ", score " + targetScore);
     }
 
     /// <summary>
@@ -310,6 +311,8 @@ public class GameManager : MonoBehaviour
             TipManager.instance.ShowSaveAreaTip();
             tip = Tip.Save;
         }
+        if (tip != Tip.None)
+            Debug.Log(tip + " tip");
     }
 
     private bool FirstTime(string key)
@@ -687,6 +690,7 @@ public class GameManager : MonoBehaviour
             AudioManager.instance.PlaySound(SoundName.Knife);
             yield return new WaitForSeconds(time);
             TipManager.instance.EixtTool2Tip();
+            Debug.Log("Knife cuts " + card.cardValue + " at " + card.x + " " + card.y + " " + card.z);
             TakeFromTable(card);
             card.transform.DOMoveY(card.transform.position.y - 20, 0.5f).Play().OnComplete(() => card.gameObject.SetActive(false));
         }
