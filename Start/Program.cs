@@ -173,16 +173,19 @@ public static class Program
         return true;
     }
 
-    // A panel paused under another one (PanelBase.OnPause) lets no touch through.
+    // An open panel covers the screens, and a panel paused under another one (PanelBase.OnPause)
+    // lets no touch through.
     static bool Touchable(Transform t)
     {
+        bool onPanel = false;
         for (; t != null; t = t.parent)
         {
             CanvasGroup group = t.GetComponent<CanvasGroup>();
             if (group != null && !group.blocksRaycasts)
                 return false;
+            onPanel |= t == PanelManager.instance.transform;
         }
-        return true;
+        return onPanel || PanelManager.instance.panelStack.Count == 0;
     }
 
     static bool Picks(Component c, string pick)

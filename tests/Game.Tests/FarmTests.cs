@@ -13,6 +13,10 @@ public class FarmTests
         {
             PlayerPrefs.SetInt("PalyGameTimes", 1);
             DataManager.SetStageStatus(8, false);
+            // No map box or piggy-bank tip panel covers the farm icon.
+            foreach (int box in new[] { 3, 10, 20 })
+                PlayerPrefs.SetInt("LevelBox" + box, 1);
+            PlayerPrefs.SetInt("PiggyBankTip", 1);
             before?.Invoke();
         });
         Game.Type("MainScene.PlayGame", "wait 1", "FeedIcon.EnterFeedScene", "wait 1");
@@ -38,6 +42,7 @@ public class FarmTests
     {
         Farm(() =>
         {
+            PlayerPrefs.SetInt("FarmCapacity", 2);
             PlayerPrefs.SetInt("Animal0Count", 1);
             PlayerPrefs.SetInt("Animal2Count", 1);
             Fed(0, 1, 10);
@@ -125,6 +130,7 @@ public class FarmTests
     {
         Farm(() =>
         {
+            PlayerPrefs.SetInt("FarmCapacity", 2);
             PlayerPrefs.SetInt("Animal0Count", 1);
             PlayerPrefs.SetInt("Animal2Count", 1);
             Fed(2, 1, DataManager.collectInterval);

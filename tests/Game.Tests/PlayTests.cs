@@ -21,6 +21,7 @@ public class PlayTests
         {
             PlayerPrefs.SetInt("PalyGameTimes", 1);
             DataManager.SetStageStatus(stage, false);
+            PlayerPrefs.SetInt("LevelBox3", 1);
             foreach (string tip in new[] { "CardTip", "ComboTip", "BlueTip", "ScaleTip", "SaveAreaTip" })
                 PlayerPrefs.SetInt(tip, tips ? 0 : 1);
         });
