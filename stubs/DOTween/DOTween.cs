@@ -23,7 +23,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool playing, started, done, killed, inSequence;
-        internal TweenCallback onStart, onUpdate, onComplete, onKill;
+        internal TweenCallback onStart, onUpdate, onComplete;
         internal const float Eps = 1e-4f;       // the simulated clock sums float steps
 
         internal Tween(object target, float duration)
@@ -100,7 +100,6 @@ namespace DG.Tweening
                 return;
             killed = true;
             playing = false;
-            onKill?.Invoke();
         }
     }
 
@@ -140,7 +139,7 @@ namespace DG.Tweening
     public sealed class Sequence : Tween
     {
         readonly List<KeyValuePair<float, Tween>> items = new List<KeyValuePair<float, Tween>>();
-        float tail, lastAt;
+        float tail;
 
         internal Sequence() : base(null, 0)
         {
@@ -149,16 +148,12 @@ namespace DG.Tweening
 
         internal override float Duration => tail;
 
-        public Sequence Append(Tween t) => Insert(tail, t);
-        public Sequence Join(Tween t) => Insert(lastAt, t);
-
-        public Sequence Insert(float atPosition, Tween t)
+        public Sequence Append(Tween t)
         {
             t.inSequence = true;
             t.playing = false;
-            items.Add(new KeyValuePair<float, Tween>(atPosition, t));
-            lastAt = atPosition;
-            tail = Math.Max(tail, atPosition + t.Span);
+            items.Add(new KeyValuePair<float, Tween>(tail, t));
+            tail += t.Span;
             return this;
         }
 
@@ -167,8 +162,6 @@ namespace DG.Tweening
             tail += interval;
             return this;
         }
-
-        public Sequence AppendCallback(TweenCallback callback) => Insert(tail, new Tween(null, 0) { onComplete = callback });
 
         internal override void Apply(float e)
         {
@@ -297,11 +290,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onKill = action;
-            return t;
-        }
     }
 
     public static class TweenExtensions
@@ -310,12 +298,6 @@ namespace DG.Tweening
         {
             if (!t.killed && !t.inSequence)
                 t.playing = true;
-            return t;
-        }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            t.playing = false;
             return t;
         }
     }

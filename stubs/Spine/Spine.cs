@@ -55,8 +55,6 @@ namespace Spine.Unity
 {
     public class SkeletonGraphic : MaskableGraphic
     {
-        public string startingAnimation;
-        public bool startingLoop;
         public float timeScale = 1;
         AnimationState state;
 
@@ -65,11 +63,7 @@ namespace Spine.Unity
             get
             {
                 if (state == null || state.owner != this)
-                {
                     state = new AnimationState { owner = this };
-                    if (!string.IsNullOrEmpty(startingAnimation))
-                        state.SetAnimation(0, startingAnimation, startingLoop);
-                }
                 return state;
             }
         }
