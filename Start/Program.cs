@@ -234,7 +234,7 @@ public static class Program
 
     static string Cell(Card card)
     {
-        return string.Join(" ", new[] { "x", "y", "z" }.Select(f => typeof(Card).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(card)));
+        return card.x + " " + card.y + " " + card.z;
     }
 
     static void Show()
