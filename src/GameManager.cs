@@ -102,15 +102,8 @@ public class GameManager : MonoBehaviour
     {
         DataManager.isEndGame = false;
         SystemPorting.EnterStage(DataManager.stage);
+        // Counters start at 0 or were reset by ResetData when the last level was left.
         isGameOver = false;
-        canTouch = false;
-        isStuck = false;
-        currentTargetCard = 0;
-        currentTargetCombo = 0;
-        currentCombo = 0;
-        currentBlueCard = 0;
-        currentScore = 0;
-        currentStarCount = 0;
         isSaveArea = DataManager.stage >= saveAreaStage;
 
         Deal(LevelText());
