@@ -10,9 +10,11 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: builds and loads the scene, runs frames on simulated time and takes typed lines from
 /// standard input (a file can be piped in), one command a line:
-///   Component.Method [argument]   press the button whose OnClick calls that handler on an active
-///                                 component; an argument for a handler without parameters picks
-///                                 the component by its index or name (LevelButton.EnterLevel 5)
+///   Component.Method [argument]   press a shown button whose OnClick calls that handler with that
+///                                 argument; an argument for a handler without parameters picks
+///                                 the component by its index or name (LevelButton.EnterLevel 5);
+///                                 Component.field presses the button in that field whose OnClick
+///                                 the game's code set to a lambda (PanelGoldShop.giftButton)
 ///   tap LAYER ROW COLUMN          touch the table card in that cell (Play screen)
 ///   tap hand | tap used | tap save  touch the hand pile, the used pile, the save slot (Play screen)
 ///   key KEYCODE                   press a key (Escape is the phone's back button)
@@ -115,62 +117,48 @@ public static class Program
 
     static bool Press(string typeName, string methodName, string arg)
     {
-        if (typeName == nameof(SystemNotify))
-        {
-            Host.Report("refused: SystemNotify takes calls from the Android side only");
-            return false;
-        }
-        List<MonoBehaviour> all = Scene.Roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).Where(c => c.GetType().Name == typeName).ToList();
-        if (all.Count == 0)
-        {
-            Host.Report("refused: no " + typeName + " in the scene");
-            return false;
-        }
-        Type type = all[0].GetType();
-        MethodInfo m = Scene.Method(type, methodName, arg);
-        string pick = null;
-        if (m == null && arg != null && (m = Scene.Method(type, methodName, null)) != null)
-        {
-            pick = arg;
-            arg = null;
-        }
-        // A handler that takes what no typed line gives is reached through the component's own
-        // Button, which the game's code wired itself (LoadIcon.Button).
-        bool own = m == null;
-        if (own && !type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Any(x => x.Name == methodName))
-        {
-            Host.Report("refused: " + typeName + " has no method " + methodName + (arg == null ? "()" : "(" + arg + ")"));
-            return false;
-        }
-        List<MonoBehaviour> active = all.Where(c => c.enabled && c.gameObject.activeInHierarchy && Touchable(c.transform) && (pick == null || Picks(c, pick))).ToList();
-        if (active.Count == 0)
-        {
-            Host.Report("refused: " + typeName + (pick == null ? "" : " " + pick) + " is not active");
-            return false;
-        }
         if (!Scene.EventSystem.activeSelf)
         {
             Host.Report("refused: input is off (EventSystem inactive)");
             return false;
         }
-        List<Button> wired = Scene.Wired.Where(w => active.Any(c => c == w.target) && w.method == methodName && string.Equals(w.arg, arg, StringComparison.OrdinalIgnoreCase)).Select(w => w.button).ToList();
-        Button button = own ? active.Select(c => c.GetComponent<Button>()).FirstOrDefault(b => b != null && !Scene.Wired.Any(w => w.button == b))
-            : wired.FirstOrDefault(b => b.enabled && b.gameObject.activeInHierarchy);
-        if (!own && button == null && wired.Count > 0)
+        List<Scene.Wire> calls = Scene.Roots.SelectMany(r => r.GetComponentsInChildren<Button>(true)).SelectMany(Calls).Where(w => w.target.GetType().Name == typeName && w.method == methodName
+            && (string.Equals(w.arg, arg, StringComparison.OrdinalIgnoreCase) || w.arg == null && arg != null && Picks(w.target, arg))).ToList();
+        Scene.Wire call = calls.FirstOrDefault(w => Shown(w.button));
+        if (call == null)
         {
-            Host.Report("refused: the button for " + typeName + "." + methodName + " is not shown");
+            Host.Report("refused: " + (calls.Count > 0 ? "the button for " + typeName + "." + methodName + " is not shown"
+                : "no button calls " + typeName + "." + methodName + (arg == null ? "()" : "(" + arg + ")")));
             return false;
         }
-        if (button != null)
-            button.onClick.Invoke();
-        else if (own)
-        {
-            Host.Report("refused: no button calls " + typeName + "." + methodName);
-            return false;
-        }
-        else
-            m.Invoke(active[0], arg == null ? null : new[] { Scene.Parse(arg, m.GetParameters()[0].ParameterType) });
+        call.button.onClick.Invoke();
         return true;
+    }
+
+    /// <summary>
+    /// What a click on the button calls: the scene's wires, a handler the game's code added
+    /// (LevelButton.EnterLevel) and, for a lambda the game's code added, the field that holds the
+    /// button (PanelGoldShop.giftButton).
+    /// </summary>
+    static IEnumerable<Scene.Wire> Calls(Button button)
+    {
+        return Host.Listeners(button).Select(call => Scene.Wired.Find(w => w.call == call)
+            ?? (call.Target is Component c && !call.Method.Name.StartsWith("<") ? new Scene.Wire { button = button, target = c, method = call.Method.Name } : Holder(button)))
+            .Where(w => w != null);
+    }
+
+    static Scene.Wire Holder(Button button)
+    {
+        foreach (MonoBehaviour c in Scene.Roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)))
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+                if (ReferenceEquals(f.GetValue(c), button) || f.GetValue(c) is Button[] list && list.Contains(button))
+                    return new Scene.Wire { button = button, target = c, method = f.Name };
+        return null;
+    }
+
+    static bool Shown(Button button)
+    {
+        return button.enabled && button.gameObject.activeInHierarchy && Touchable(button.transform);
     }
 
     // An open panel covers the screens, and a panel paused under another one (PanelBase.OnPause)
@@ -246,19 +234,12 @@ public static class Program
         foreach (GameObject root in Scene.Roots.Where(r => r.activeSelf))
         {
             string texts = string.Join(" | ", root.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text));
-            string buttons = string.Join(", ", Scene.Wired.Where(w => w.button.enabled && w.button.gameObject.activeInHierarchy && Under(w.button.transform, root.transform))
+            string buttons = string.Join(", ", root.GetComponentsInChildren<Button>().Where(b => b.enabled).SelectMany(Calls)
                 .Select(w => w.target.GetType().Name + "." + w.method + (w.arg == null ? "" : " " + w.arg)).Distinct());
             if (texts.Length > 0)
                 Host.Report(root.name + " texts: " + texts);
             if (buttons.Length > 0)
                 Host.Report(root.name + " buttons: " + buttons);
         }
-    }
-
-    static bool Under(Transform t, Transform root)
-    {
-        while (t != null && t != root)
-            t = t.parent;
-        return t != null;
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Spine.Unity;
 using DG.Tweening;
@@ -18,7 +19,8 @@ using DG.Tweening;
 public static partial class Scene
 {
     /// <summary>
-    /// A button's OnClick as the scene wires it: the handler's component, method and fixed argument.
+    /// A button's OnClick as the scene wires it: the handler's component, method and fixed argument,
+    /// and the listener that calls it.
     /// </summary>
     public class Wire
     {
@@ -26,6 +28,7 @@ public static partial class Scene
         public Component target;
         public string method;
         public string arg;
+        public UnityAction call;
     }
 
     public static readonly List<GameObject> Roots = new List<GameObject>();
@@ -284,6 +287,8 @@ public static partial class Scene
         animal.slider = Img(animal.hungerSlider, "Fill");
         animal.feedGo = Img(go, "Feed").gameObject;
         animal.animalGold = coin;
+        // A touch on the animal opens its panel; the listener's target follows the animal's clones.
+        go.AddComponent<Button>().onClick.AddListener(animal.EnterPanel);
         return go;
     }
 
@@ -617,24 +622,25 @@ public static partial class Scene
     /// </summary>
     static void Click(GameObject go, Component target, string method, string arg = null)
     {
-        MethodInfo m = Method(target.GetType(), method, arg, true);
+        MethodInfo m = Method(target.GetType(), method, arg);
         if (m == null)
             throw new MissingMethodException(target.GetType().Name, method);
         object[] args = arg == null ? null : new[] { Parse(arg, m.GetParameters()[0].ParameterType) };
         Button button = go.AddComponent<Button>();
-        button.onClick.AddListener(() => m.Invoke(target, args));
-        Wired.Add(new Wire { button = button, target = target, method = method, arg = arg });
+        UnityAction call = () => m.Invoke(target, args);
+        button.onClick.AddListener(call);
+        Wired.Add(new Wire { button = button, target = target, method = method, arg = arg, call = call });
     }
 
     /// <summary>
     /// The handler named name: without arg one taking no parameter, with arg one taking a
     /// parameter arg parses to (other types before string); null if there is none. A scene's
-    /// persistent call (inspector) takes no enum, so with inspector an enum overload is skipped.
+    /// persistent call (inspector) takes no enum, so an enum overload is skipped.
     /// </summary>
-    public static MethodInfo Method(Type type, string name, string arg, bool inspector = false)
+    static MethodInfo Method(Type type, string name, string arg)
     {
         return type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-            .Where(m => m.Name == name && m.GetParameters().Length == (arg == null ? 0 : 1) && (arg == null || !(inspector && m.GetParameters()[0].ParameterType.IsEnum)))
+            .Where(m => m.Name == name && m.GetParameters().Length == (arg == null ? 0 : 1) && (arg == null || !m.GetParameters()[0].ParameterType.IsEnum))
             .OrderBy(m => arg != null && m.GetParameters()[0].ParameterType == typeof(string))
             .FirstOrDefault(m => arg == null || Parse(arg, m.GetParameters()[0].ParameterType) != null);
     }
@@ -642,7 +648,7 @@ public static partial class Scene
     /// <summary>
     /// arg as a value of type t (string, enum, int, bool, float); null if it is not one.
     /// </summary>
-    public static object Parse(string arg, Type t)
+    static object Parse(string arg, Type t)
     {
         try
         {

@@ -128,6 +128,9 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => Input.keys.Add(key);
 
+        // What a click on the button calls, in order: the scene's and the game's listeners.
+        public static Delegate[] Listeners(UI.Button button) => button.onClick.calls.ToArray();
+
         public static void Touch(Vector3 screenPosition)
         {
             Input.mousePosition = screenPosition;

@@ -218,15 +218,20 @@ public class MetaTests : IDisposable
     [Fact]
     public void BannerSlotsOpenAndClose()
     {
+        // No button or script of the game opens a slot: the test calls them as the code outside does.
         Game.Start();
-        Transform ads = ADManager.instance.transform;
-        foreach (string slot in new[] { "Left", "Mid", "Small" })
+        ADManager ad = ADManager.instance;
+        Transform ads = ad.transform;
+        var slots = new (string name, Action<bool> open)[] { ("Left", ad.OpenLeft), ("Mid", ad.OpenMid), ("Small", ad.OpenSmall) };
+        foreach (var slot in slots)
         {
-            Game.Type("ADManager.Open" + slot + " true");
-            Assert.Equal("AD" + slot + "(Clone)", ads.GetChild(ads.childCount - 1).name);
+            slot.open(true);
+            Assert.Equal("AD" + slot.name + "(Clone)", ads.GetChild(ads.childCount - 1).name);
         }
         Assert.Equal(new Vector3(0, -567, 0), ads.GetChild(2).localPosition);
-        Game.Type("ADManager.OpenLeft false", "ADManager.OpenMid false", "ADManager.OpenSmall false");
+        foreach (var slot in slots)
+            slot.open(false);
+        Host.Run(0.5f);
         Assert.Equal(0, ads.childCount);
     }
 
@@ -237,10 +242,10 @@ public class MetaTests : IDisposable
         LoadIcon icon = Game.Find<LoadIcon>();
         Assert.True(icon.image[0].enabled);
         Assert.True(icon.tip.activeSelf);
-        Game.Type("LoadIcon.Button");
+        Game.Type("LoadIcon.button");
         Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.game1"));
         Assert.False(icon.tip.activeSelf);
-        Game.Type("wait 45", "LoadIcon.Button");
+        Game.Type("wait 45", "LoadIcon.button");
         Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.game2"));
     }
 
@@ -273,10 +278,9 @@ public class MetaTests : IDisposable
         PanelDownload download = Game.Find<PanelDownload>();
         Assert.True(download.cancel.activeSelf);
         // A touch on the ad image.
-        download.adbutton[0].onClick.Invoke();
+        Game.Type("PanelDownload.adbutton");
         Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.farmsort"));
-        Game.Type("PanelDownload.Cancel", "wait 1", "PanelPause.QiutGame", "wait 1");
-        download.adbutton[0].onClick.Invoke();
+        Game.Type("PanelDownload.Cancel", "wait 1", "PanelPause.QiutGame", "wait 1", "PanelDownload.adbutton");
         Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.cardsort"));
         Game.Type("PanelDownload.ExitButton");
         Assert.True(Game.Saw("Application.Quit"));

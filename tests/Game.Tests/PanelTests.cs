@@ -137,8 +137,7 @@ public class PanelTests
         Assert.Equal(new[] { "15", "50", "100", "250", "500", "1000" }, shop.goldValue.Select(t => t.text));
         Assert.Equal(new[] { "$1.99", "$5.99", "$9.99", "$22.99", "$39.99", "$79.99" }, shop.goldPrice.Select(t => t.text));
         Assert.Equal("$1.99", shop.giftPriceText.text);
-        Game.Type("PanelGoldShop.Buy 3", "PanelGoldShop.BuyPiggyBank");
-        shop.giftButton.onClick.Invoke();
+        Game.Type("PanelGoldShop.Buy 3", "PanelGoldShop.BuyPiggyBank", "PanelGoldShop.giftButton");
         Assert.True(Sent(53) && Sent(58));
         Assert.Equal(piggy >= 30, Sent(64));
         Assert.Equal(0, DataManager.GetGoldCount());

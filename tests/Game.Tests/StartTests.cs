@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -52,5 +53,19 @@ public class StartTests
         Game.Type("key Escape", "wait 1");
         Assert.Empty(PanelManager.instance.panelStack);
         Assert.False(pause.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APressWithoutAShownButtonForThatHandlerIsRefused()
+    {
+        Game.Start(() => PlayerPrefs.SetInt("PalyGameTimes", 1));
+        int gold = DataManager.GetGoldCount();
+        Game.Type("PanelManager.EnterPanel PiggyBankBonus", "MainScene.PlayGame", "wait 1", "LevelButton.EnterLevelWithoutSound 9",
+            "LevelButton.EnterLevel 9", "Gold.ButtonAdd", "wait 1", "PanelGoldShop.Buy 14");
+        Assert.Equal(3, Game.Output.Count(line => line.StartsWith("refused: no button calls")));
+        Assert.Equal("GoldShop", PanelManager.instance.panelStack.Single().name);
+        Assert.NotEqual(9, DataManager.stage);
+        Assert.Equal(gold, DataManager.GetGoldCount());
+        Assert.False(Game.Saw("saveParam 64"));
     }
 }
