@@ -533,6 +533,11 @@ public static partial class Scene
                 bank.fullText = Txt(body, "Full", "Full").gameObject;
                 Btn(body, "Exit", bank, "Exit");
                 break;
+            case PanelLanguage choice:
+                // The languages PanelRetry.ShowLevel knows.
+                foreach (string name in new[] { "English", "Spanish", "Portuguese", "Arabic", "French", "Japanese", "German", "Korean", "Chinese", "Indian", "Russian", "Italian" })
+                    Btn(body, name, choice, "ChooseLanguage", name);
+                break;
             case PanelPiggyBankBonus bankBonus:
                 bankBonus.button = new[] { Btn(body, "Collect", bankBonus, "GetBonus") };
                 break;

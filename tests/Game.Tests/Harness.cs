@@ -19,7 +19,10 @@ public static class Game
     public static readonly List<string> Output = new List<string>();
     static Dictionary<FieldInfo, object> statics;
 
-    public static void Start(Action before = null)
+    /// <summary>
+    /// A new start; again keeps the PlayerPrefs the one before saved, as a second start on a phone.
+    /// </summary>
+    public static void Start(Action before = null, bool again = false)
     {
         Host.Clear();
         if (statics == null)
@@ -30,7 +33,8 @@ public static class Game
         }
         foreach (var pair in statics)
             pair.Key.SetValue(null, Copy(pair.Value));
-        PlayerPrefs.DeleteAll();
+        if (!again)
+            PlayerPrefs.DeleteAll();
         before?.Invoke();
         Output.Clear();
         Host.Output = Output.Add;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PanelTests
@@ -61,17 +62,31 @@ public class PanelTests
     }
 
     [Fact]
-    public void HelpPagesTurnAndTheLanguagePanelOpens()
+    public void HelpPagesTurn()
     {
-        PanelPause pause = Pause(2);
+        Pause(2);
         Game.Type("PanelPause.HelpHints", "wait 1", "PanelHelp.Next", "PanelHelp.Next");
         PanelHelp help = Assert.IsType<PanelHelp>(Top);
         Assert.True(help.text[2].activeSelf && !help.nextButton.activeSelf);
         Game.Type("PanelHelp.Last");
         Assert.True(help.text[1].activeSelf && help.nextButton.activeSelf && help.lastButton.activeSelf);
-        Game.Type("PanelHelp.Exit", "wait 1", "PanelPause.Language", "wait 1");
+        Game.Type("PanelHelp.Exit", "wait 1");
+        Assert.IsType<PanelPause>(Top);
+    }
+
+    [Fact]
+    public void TheLanguagePanelSwitchesTheTextsAndASecondStartKeepsThem()
+    {
+        PanelPause pause = Pause(2);
+        Game.Type("PanelPause.Language", "wait 1");
         Assert.Equal("Language", Top.name);
         Assert.False(pause.canvas.blocksRaycasts);
+        Game.Type("PanelLanguage.ChooseLanguage Spanish", "wait 1");
+        Assert.Same(pause, Top);
+        Assert.Equal("Pausa", Game.Find<Text>("Title").text);
+        Assert.Equal("Nivel - 1", GameUIManager.instance.level.GetComponent<Text>().text);
+        Game.Start(again: true);
+        Assert.Equal("Jugar", Game.Find<MainScene>().GetComponentsInChildren<Text>().First().text);
     }
 
     [Fact]
