@@ -651,7 +651,7 @@ public static partial class Scene
     }
 
     /// <summary>
-    /// arg as a value of type t (string, enum, int, bool, float); null if it is not one.
+    /// arg as a value of type t (string, int, bool, float); null if it is not one.
     /// </summary>
     static object Parse(string arg, Type t)
     {
@@ -659,8 +659,6 @@ public static partial class Scene
         {
             if (t == typeof(string))
                 return arg;
-            if (t.IsEnum)
-                return Enum.Parse(t, arg, true);
             return Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
         }
         catch (Exception)
