@@ -142,7 +142,7 @@ public static class Program
     /// </summary>
     static IEnumerable<Scene.Wire> Calls(Button button)
     {
-        return Host.Listeners(button).Select(call => Scene.Wired.Find(w => w.call == call)
+        return Host.Listeners(button).Select(call => Scene.Wired.Find(w => ReferenceEquals(w.call, call))
             ?? (call.Target is Component c && !call.Method.Name.StartsWith("<") ? new Scene.Wire { button = button, target = c, method = call.Method.Name } : Holder(button)))
             .Where(w => w != null);
     }
