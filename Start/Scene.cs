@@ -537,6 +537,7 @@ public static partial class Scene
                 // The languages PanelRetry.ShowLevel knows.
                 foreach (string name in new[] { "English", "Spanish", "Portuguese", "Arabic", "French", "Japanese", "German", "Korean", "Chinese", "Indian", "Russian", "Italian" })
                     Btn(body, name, choice, "ChooseLanguage", name);
+                Btn(body, "Close", manager, "ExitPanel");
                 break;
             case PanelPiggyBankBonus bankBonus:
                 bankBonus.button = new[] { Btn(body, "Collect", bankBonus, "GetBonus") };

@@ -81,7 +81,10 @@ public class PanelTests
         Game.Type("PanelPause.Language", "wait 1");
         Assert.Equal("Language", Top.name);
         Assert.False(pause.canvas.blocksRaycasts);
-        Game.Type("PanelLanguage.ChooseLanguage Spanish", "wait 1");
+        Game.Type("PanelManager.ExitPanel", "wait 1");
+        Assert.Same(pause, Top);
+        Assert.Equal("Pause", Game.Find<Text>("Title").text);
+        Game.Type("PanelPause.Language", "wait 1", "PanelLanguage.ChooseLanguage Spanish", "wait 1");
         Assert.Same(pause, Top);
         Assert.Equal("Pausa", Game.Find<Text>("Title").text);
         Assert.Equal("Nivel - 1", GameUIManager.instance.level.GetComponent<Text>().text);
