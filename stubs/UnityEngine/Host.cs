@@ -171,6 +171,18 @@ namespace UnityEngine
                 Enable(k);
         }
 
+        // Enable or Disable below t where its activeInHierarchy is no longer was.
+        internal static void Switched(Transform t, bool was)
+        {
+            if (t.go.activeInHierarchy != was)
+            {
+                if (was)
+                    Disable(t);
+                else
+                    Enable(t);
+            }
+        }
+
         // OnDisable, and the end of every coroutine, below t once it went inactive.
         internal static void Disable(Transform t)
         {

@@ -181,13 +181,7 @@ namespace UnityEngine
                 return;
             bool was = activeInHierarchy;
             active = value;
-            if (was != activeInHierarchy)
-            {
-                if (value)
-                    Host.Enable(transform);
-                else
-                    Host.Disable(transform);
-            }
+            Host.Switched(transform, was);
         }
 
         public Component AddComponent(Type type)
@@ -424,14 +418,7 @@ namespace UnityEngine
                 rotation = rot;
                 localScale = par is null ? scale : Divide(scale, par.lossyScale);
             }
-            bool now = go.activeInHierarchy;
-            if (was != now)
-            {
-                if (now)
-                    Host.Enable(this);
-                else
-                    Host.Disable(this);
-            }
+            Host.Switched(this, was);
         }
 
         internal void Attach(Transform p)
