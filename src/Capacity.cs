@@ -12,6 +12,10 @@ public class Capacity : MonoBehaviour {
         DataManager.OnChangeAnimal += ShowCapacity;
     }
 
+    private void OnDestroy() {
+        DataManager.OnChangeAnimal -= ShowCapacity;
+    }
+
     private void Start() {
         ShowCapacity();
     }

@@ -571,18 +571,22 @@ public class Card : MonoBehaviour
 
             // The rotation starts 0.15s after the scale pulse, at its peak, and adds -180 degrees
             // to local Y. A card parked at 180 by OnRecycle therefore ends at 0. isBack only turns
-            // false when the rotation completes.
-            transform.DORotate(new Vector3(0, -180, 0), 0.2f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetDelay(overturnIndex * 0.1f + 0.15f).Play().OnComplete(() =>
+            // false when the rotation completes, so a flip still under way, finished by the
+            // DOComplete above, is not started again.
+            if (isBack)
             {
-                isBack = false;
-            });
+                transform.DORotate(new Vector3(0, -180, 0), 0.2f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetDelay(overturnIndex * 0.1f + 0.15f).Play().OnComplete(() =>
+                {
+                    isBack = false;
+                });
 
-             // The face swap fires 0.1s into the 0.2s rotation, when the card is edge-on at 90
-             // degrees, so the change of sides is not seen. With overturnIndex 2, the scale pulse
-             // starts at 0.2s, the rotation runs from 0.35s to 0.55s, and the swap happens at
-             // 0.45s. The coroutine runs on GameManager.instance, so deactivating this card does
-             // not stop it.
-             GameManager.instance.StartCoroutine(ShowDirDelay(true, 0.1f + overturnIndex * 0.1f + 0.15f));
+                // The face swap fires 0.1s into the 0.2s rotation, when the card is edge-on at 90
+                // degrees, so the change of sides is not seen. With overturnIndex 2, the scale pulse
+                // starts at 0.2s, the rotation runs from 0.35s to 0.55s, and the swap happens at
+                // 0.45s. The coroutine runs on GameManager.instance, so deactivating this card does
+                // not stop it.
+                GameManager.instance.StartCoroutine(ShowDirDelay(true, 0.1f + overturnIndex * 0.1f + 0.15f));
+            }
         }
 
         SpriteRenderer[] sprs = GetComponentsInChildren<SpriteRenderer>(true);
@@ -1201,6 +1205,14 @@ public class Card : MonoBehaviour
         isChain = false;
 
         isKelp = false;
+
+        isLeaf = false;
+
+        isMossUpDown = false;
+
+        isVineUpDown = false;
+
+        upDownValue = 0;
     }
 
     public void SetLayer(int index)

@@ -11,6 +11,9 @@ public class ChangePosByLanguage : MonoBehaviour {
         DataManager.OnChangeLanguage += ChangePos;
         ChangePos();
     }
+    void OnDestroy() {
+        DataManager.OnChangeLanguage -= ChangePos;
+    }
     void ChangePos() {
         // A stored language name wins; an unset or unrecognised value falls back to the system
         // language.

@@ -62,11 +62,11 @@ GetFullAdData();
 	InvokeRepeating("SetSpinSecond",0,1);
 	}
 	void Update(){
-		// Keyboard shortcuts: D erases every saved value, G adds 999 gold and 9 of tool 0.
-		if (Input.GetKeyDown (KeyCode.D)) {
+		// Test-mode keyboard shortcuts: D erases every saved value, G adds 999 gold and 9 of tool 0.
+		if (isTest && Input.GetKeyDown (KeyCode.D)) {
 			PlayerPrefs.DeleteAll();
 		}
-		if (Input.GetKeyDown (KeyCode.G)) {
+		if (isTest && Input.GetKeyDown (KeyCode.G)) {
 			ChangeGoldCount(999);
 			ChangeToolCount(0,9);
 		}
@@ -456,9 +456,10 @@ GetFullAdData();
 		PlayerPrefs.SetInt ("Sliver" , PlayerPrefs.GetInt ("Sliver") + sliverChangeCount);
 		if (PlayerPrefs.GetInt ("Sliver") < 0) {
 			// Borrow from gold when silver goes negative; C# division truncates toward zero, so
-			// -250 gives gold -(0 + 1) = -1 and silver 1000 + (-250 % 1000) = 750.
-			ChangeGoldCount(( PlayerPrefs.GetInt ("Sliver") / 1000) -1);
-			PlayerPrefs.SetInt ("Sliver",1000 + ( PlayerPrefs.GetInt ("Sliver") % 1000));
+			// -250 gives gold -(0 + 1) = -1 and silver 1000 + (-250 % 1000) = 750, and -1000 gives
+			// gold -1 and silver 0.
+			ChangeGoldCount(( (PlayerPrefs.GetInt ("Sliver") + 1) / 1000) -1);
+			PlayerPrefs.SetInt ("Sliver",(1000 + ( PlayerPrefs.GetInt ("Sliver") % 1000)) % 1000);
 		} else if (PlayerPrefs.GetInt ("Sliver") > 999) {
 			// Carry whole thousands into gold: 2350 silver gives +2 gold and leaves 350.
 			ChangeGoldCount(( PlayerPrefs.GetInt ("Sliver") / 1000));
@@ -492,6 +493,12 @@ GetFullAdData();
 		}
 	}
 	/*
+	 * Days of last year, for a day-of-year stamp saved before this January 1.
+	 */
+	public static int DaysOfLastYear(){
+		return DateTime.IsLeapYear (DateTime.Now.Year - 1) ? 366 : 365;
+	}
+	/*
 	 * 体力的改变
 	 * strengthChangeCount：体力的改变量，可正可负
 	 */
@@ -505,6 +512,10 @@ GetFullAdData();
 					((DateTime.Now.Hour - PlayerPrefs.GetInt("UnLimitLife_Hour")) * 60 * 60)
 					+ ((DateTime.Now.Minute - PlayerPrefs.GetInt("UnLimitLife_Minute")) * 60)
 					+ ((DateTime.Now.Second - PlayerPrefs.GetInt("UnLimitLife_Second")) );
+			// A stamp from last year: the day of the year began again at 1.
+			if (span < 0) {
+				span += DaysOfLastYear() * 24 * 60 * 60;
+			}
 			// Within 24 hours of the stamp, losses are ignored; gains always go through.
 			if (span < 24*60 * 60) {
 				return;
@@ -627,7 +638,7 @@ GetFullAdData();
 	 */
 	public static int GetAnimalTime(int animalType , int animalIndex){
 		// hour holds elapsed minutes. Stamp 10:50, now 11:05 on the same day gives 60 - 45 = 15.
-		// The year is not counted.
+		// A stamp from last year counts last year's days as well.
 		int hour=
 			(DateTime.Now.DayOfYear - PlayerPrefs.GetInt(animalType+"Animal"+animalIndex+"Time_Day") ) * 24 *60 
 				+ (DateTime.Now.Hour - PlayerPrefs.GetInt(animalType+"Animal"+animalIndex+"Time_Hour")) * 60
@@ -639,6 +650,10 @@ GetFullAdData();
 				+ (DateTime.Now.Hour - PlayerPrefs.GetInt(animalType+"Animal"+animalIndex+"Time_Hour")) * 60 * 60
 				+ (DateTime.Now.Minute - PlayerPrefs.GetInt(animalType+"Animal"+animalIndex+"Time_Minute")) * 60
 				+ (DateTime.Now.Second - PlayerPrefs.GetInt(animalType+"Animal"+animalIndex+"Time_Second"));
+		if (second < 0) {
+			hour += DaysOfLastYear() * 24 * 60;
+			second += DaysOfLastYear() * 24 * 60 * 60;
+		}
 		
 		// Test mode returns seconds instead of minutes.
 		if (isTest) {

@@ -46,6 +46,8 @@ public class FeedIcon : MonoBehaviour
     public void HideAni() {
         icon.SetActive(false);
         mask.SetActive(false);
+        // Ends the endless pulse of ShowAni before scaling back.
+        icon.transform.DOKill();
         icon.transform.DOScale(Vector3.one * 1, 0.5f).Play();
     }
 }

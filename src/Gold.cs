@@ -13,6 +13,9 @@ public class Gold : MonoBehaviour
         // Subscribed in Awake so changes made before Start still refresh the label.
         DataManager.OnGoldChange += ShowGold;
     }
+    void OnDestroy() {
+        DataManager.OnGoldChange -= ShowGold;
+    }
     void Start() {
         ShowGold();
     }

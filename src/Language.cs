@@ -20,6 +20,9 @@ public class Language : MonoBehaviour
         // Subscribed after the first refresh, so later language switches update the text.
         DataManager.OnChangeLanguage += ShowLanguage;
     }
+    void OnDestroy() {
+        DataManager.OnChangeLanguage -= ShowLanguage;
+    }
 
     public void ShowLanguage() {
         // ShowLanguage is public and can run before Start, so it fetches the Text itself when

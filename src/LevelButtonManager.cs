@@ -230,10 +230,10 @@ public class LevelButtonManager : MonoBehaviour
             PanelManager.instance.EnterPanel(PanelType.Rate);
         }
         //下载游戏广告
-        else if (enterLevelSceneCount == DataManager.showDownloadAdRate && PanelDownload.isLoaded && !DataManager.GetStageStatus(DataManager.showDownloadAdLevel) && DataManager.CanShowAD())
+        else if (enterLevelSceneCount >= DataManager.showDownloadAdRate && PanelDownload.isLoaded && !DataManager.GetStageStatus(DataManager.showDownloadAdLevel) && DataManager.CanShowAD())
         {
-            // The ad shows only when the visit count equals showDownloadAdRate exactly; resetting
-            // the count here starts it again.
+            // The ad shows once the visit count reaches showDownloadAdRate, or on the first visit
+            // after it where the ad can show; resetting the count here starts it again.
             enterLevelSceneCount = 0;
             PanelManager.instance.EnterPanel(PanelType.Download);
         }

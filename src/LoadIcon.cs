@@ -61,7 +61,8 @@ public class LoadIcon : MonoBehaviour {
             return;
         }
         timer += Time.deltaTime;
-        if (timer > 45)
+        // Turns to the next icon every 45 s, once the list has arrived.
+        if (timer > 45 && texts != null)
         {
             timer = 0;
             PlayerPrefs.SetInt("LoadIconIndex", PlayerPrefs.GetInt("LoadIconIndex") + 1);
@@ -91,6 +92,17 @@ public class LoadIcon : MonoBehaviour {
             
             Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             image[0].sprite = newSprite;
+            // Shown as LoadTexture shows a downloaded icon.
+            for (int i = 0; i < image.Length; i++)
+            {
+                image[i].enabled = true;
+            }
+            if (tool.Length > 0)
+            {
+                tool[0].transform.localPosition = new Vector3(-180, 45, 0);
+                tool[1].transform.localPosition = new Vector3(-60, 45, 0);
+                tool[2].transform.localPosition = new Vector3(60, 45, 0);
+            }
         }
         if (PlayerPrefs.GetInt("LoadIconIndex") * 5 + 2 >= 0 && PlayerPrefs.GetInt("LoadIconIndex") * 5 + 2 < texts.Length)
         {

@@ -11,13 +11,20 @@ public class MainScene : MonoBehaviour
     {
     }
 
+    private System.Action showMoreGame;
+
     private void Awake()
     {
-        SystemPorting.onOpenMore += delegate
+        SystemPorting.onOpenMore += showMoreGame = delegate
         {
             moreGameGo.SetActive(PanelPause.moreGameCount > 0);
             moreGameText.text = PanelPause.moreGameCount.ToString();
         };
+    }
+
+    private void OnDestroy()
+    {
+        SystemPorting.onOpenMore -= showMoreGame;
     }
 
     private void OnEnable()

@@ -55,7 +55,7 @@ public class PanelDownload : PanelBase
 
             bool isLoadTextrue = true;
 
-            WWW loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + lines[count * 2 - 2].Split('=')[1] + "DownLoad.png");
+            WWW loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + "/" + lines[count * 2 - 2].Split('=')[1] + "DownLoad.png");
             yield return loadLoaclTextrue;
             if (loadLoaclTextrue.error == null)
             {
@@ -69,7 +69,7 @@ public class PanelDownload : PanelBase
                 if (textruePath.error == null)
                 {
                     texture = textruePath.texture;
-                    string path = Application.persistentDataPath + lines[count * 2 - 2].Split('=')[1] + "DownLoad.png";
+                    string path = Application.persistentDataPath + "/" + lines[count * 2 - 2].Split('=')[1] + "DownLoad.png";
                     if (IsCachePath(path))
                     {
                         byte[] bytes = texture.EncodeToPNG();
@@ -102,7 +102,7 @@ public class PanelDownload : PanelBase
     {
         try
         {
-            string baseDir = Path.GetDirectoryName(Path.GetFullPath(Application.persistentDataPath + "DownLoad.png"));
+            string baseDir = Path.GetDirectoryName(Path.GetFullPath(Application.persistentDataPath + "/DownLoad.png"));
             string dir = Path.GetDirectoryName(Path.GetFullPath(path));
             return baseDir == dir;
         }

@@ -8,9 +8,11 @@ public class PanelGiftBonus : PanelBase
     public GameObject goldPosPlay;
     public GameObject goldPos;
     public GameObject goldPrefab;
+    bool isCollected;
 
     public override void OnEnter()
     {
+        isCollected = false;
         base.OnEnter();
     }
 
@@ -22,6 +24,9 @@ public class PanelGiftBonus : PanelBase
 
     public void Collect()
     {
+        // The bonus is paid once a visit of the panel.
+        if (isCollected) return;
+        isCollected = true;
         AudioManager.instance.PlaySound(SoundName.ButtonClick);
 
         DataManager.ChangeGoldCount(DataManager.videoBonusGoldValue);
@@ -59,8 +64,8 @@ public class PanelGiftBonus : PanelBase
             yield return new WaitForSeconds(0.1f);
         }
 
-        // Last coin starts at 0.2 s and lands at 1.0 s; waiting 0.6 s more closes the panel at
-        // about 1.5 s, after all coins arrive.
+        // Last coin starts at 0.2 s and lands at 1.0 s; waiting 0.6 s more starts closing the
+        // panel at 0.9 s, and it hides at 1.4 s, after all coins arrive.
         yield return new WaitForSeconds(0.6f);
         Exit();
     }

@@ -15,7 +15,7 @@ public class PanelGoldGet : PanelBase
         ShowGoldValue();
 
         base.OnEnter();
-        // Closes after 2 s unless the panel was already hidden.
+        // Closes after 2 s unless the panel was already closed or another panel is above it.
         StartCoroutine(AutoExit());
     }
     public void ShowGoldValue()
@@ -49,7 +49,7 @@ public class PanelGoldGet : PanelBase
     public IEnumerator AutoExit()
     {
         yield return new WaitForSeconds(2f);
-        if (gameObject.activeSelf)
+        if (gameObject.activeSelf && PanelManager.instance.panelStack.Count > 0 && PanelManager.instance.panelStack.Peek() == this)
         {
             Exit();
         }

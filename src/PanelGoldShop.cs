@@ -34,6 +34,12 @@ public class PanelGoldShop:PanelBase
 				DataManager.OnPiggyBankGoldChange += ShowPiggyBank;
 		}
 
+		void OnDestroy ()
+		{
+				SystemNotify.OnBought -= ShowGoods;
+				DataManager.OnPiggyBankGoldChange -= ShowPiggyBank;
+		}
+
 		public override void OnEnter ()
 		{
 				if (!isGetData) {

@@ -66,6 +66,8 @@ public class PanelLevel : PanelBase
             + (DateTime.Now.Hour - PlayerPrefs.GetInt("UnLimitLife_Hour")) * 60 * 60
             + (DateTime.Now.Minute - PlayerPrefs.GetInt("UnLimitLife_Minute")) * 60
             + (DateTime.Now.Second - PlayerPrefs.GetInt("UnLimitLife_Second"));
+        if (span < 0)
+            span += DataManager.DaysOfLastYear() * 24 * 60 * 60;
         if (DataManager.GetStrengthCount() <= 0 && span >= 24 * 60 * 60)
         {
             PanelManager.instance.EnterPanel(PanelType.LivesShop);

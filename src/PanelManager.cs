@@ -183,7 +183,7 @@ public class PanelManager : MonoBehaviour {
             }
 
         }
-        if (Input.GetKeyDown(KeyCode.A))
+        if (DataManager.isTest && Input.GetKeyDown(KeyCode.A))
             EnterPanel(PanelType.BoxBonus);
         if (DataManager.isTest && Input.GetMouseButtonDown(1)) {
             string nowLanguage = PlayerPrefs.GetString("Language");

@@ -76,7 +76,8 @@ public class PanelMoreGame : PanelBase {
                 }
                 else {
                     if (PlayerPrefs.GetInt(pathText[i * 2 + 1]) != 0 && !pathText[i * 2].EndsWith("b.jpg")) {
-                        iconAllSpriteUsed.Add(Sprite.Create(texture[texture.Count - 1], new Rect(0, 0, texture[texture.Count - 1].width, texture[texture.Count - 1].height), Vector2.zero));
+                        // The icon this link was listed with before.
+                        iconAllSpriteUsed.Add(downloadPathUsed.Contains(pathText[i * 2 + 1]) ? iconSpriteUsed[downloadPathUsed.IndexOf(pathText[i * 2 + 1])] : iconSprite[downloadPath.IndexOf(pathText[i * 2 + 1])]);
                         downloadAllPathUsed.Add(pathText[i * 2 + 1]);
                     }
                 }

@@ -273,10 +273,11 @@ public class PanelPass : PanelBase {
             string.Format("Pontuação : {0}", scoreValue.ToString("D5")), string.Format("تسجيل : {0}", scoreValue.ToString("D5")),
             string.Format("Score : {0}", scoreValue.ToString("D5")), string.Format("スコア ：{0}", scoreValue.ToString("D5")),
             string.Format("Ergebnis : {0}", scoreValue.ToString("D5")), string.Format("점수  : {0}", scoreValue.ToString("D5")),
-            string.Format("分數 ：{0}", scoreValue.ToString("D5")), string.Format("स्कोर : {0}", scoreValue.ToString("D5")) , string.Format("Оценка : {0}", scoreValue.ToString("D5"))};
-        levelText.font = font[0];
+            string.Format("分數 ：{0}", scoreValue.ToString("D5")), string.Format("स्कोर : {0}", scoreValue.ToString("D5")) , string.Format("Оценка : {0}", scoreValue.ToString("D5")),
+            string.Format("Punteggio : {0}", scoreValue.ToString("D5"))};
+        // The level text keeps the font ShowLevel gave it.
+        levelText.font = font[PlayerPrefs.GetString("Language") == "Indian" ? 1 : 0];
         scoreText.font = font[0];
-        // A stored "Italian" has no case here, so it falls through to the system-language check.
         switch (PlayerPrefs.GetString("Language")) {
             case "English":
                 scoreText.text = score[0];
@@ -312,6 +313,9 @@ public class PanelPass : PanelBase {
             case "Russian":
                 scoreText.text = score[10];
                 break;
+            case "Italian":
+                scoreText.text = score[11];
+                break;
             default:
                 switch (Application.systemLanguage) {
                     case SystemLanguage.Spanish:
@@ -340,6 +344,9 @@ public class PanelPass : PanelBase {
                         break;
                     case SystemLanguage.Russian:
                         scoreText.text = score[10];
+                        break;
+                    case SystemLanguage.Italian:
+                        scoreText.text = score[11];
                         break;
                     default:
                         scoreText.text = score[0];

@@ -70,6 +70,12 @@ public class PanelPause : PanelBase
         SystemPorting.onOpenMore += ShowMoreGame;
     }
 
+    void OnDestroy()
+    {
+        DataManager.OnChangeLanguage -= ShowLanguage;
+        SystemPorting.onOpenMore -= ShowMoreGame;
+    }
+
     public override void OnEnter()
     {
         if (!isGetData) GetData();
@@ -146,7 +152,7 @@ public class PanelPause : PanelBase
             Texture2D textrue = new Texture2D(480, 853);
 
             WWW loadLoaclTextrue =
-                new WWW("file:///" + Application.persistentDataPath + adId + "Pause.png");
+                new WWW("file:///" + Application.persistentDataPath + "/" + adId + "Pause.png");
             yield return loadLoaclTextrue;
             bool isLoadTextrue = true;
             if (loadLoaclTextrue.error == null)
@@ -160,7 +166,7 @@ public class PanelPause : PanelBase
                 if (textruePath.error == null)
                 {
                     textrue = textruePath.texture;
-                    string path = Application.persistentDataPath + adId + "Pause.png";
+                    string path = Application.persistentDataPath + "/" + adId + "Pause.png";
                     byte[] bytes = textrue.EncodeToPNG();
                     File.WriteAllBytes(path, bytes);
                 }
@@ -217,6 +223,8 @@ public class PanelPause : PanelBase
                      + (System.DateTime.Now.Hour - PlayerPrefs.GetInt("PauseADHour")) * 3600
                      + (System.DateTime.Now.Minute - PlayerPrefs.GetInt("PauseADMin")) * 60
                      + (System.DateTime.Now.Second - PlayerPrefs.GetInt("PauseADSec"));
+        if (temp < 0)
+            temp += DataManager.DaysOfLastYear() * 3600 * 24;
 
         if (isLoaded && !DataManager.GetStageStatus(8) && temp >= 60)
         {

@@ -18,6 +18,11 @@ public class PanelPiggyBank : PanelBase
         DataManager.OnPiggyBankGoldChange += ShowCount;
     }
 
+    void OnDestroy()
+    {
+        DataManager.OnPiggyBankGoldChange -= ShowCount;
+    }
+
     public override void OnEnter()
     {
         base.OnEnter();

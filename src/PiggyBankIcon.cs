@@ -14,6 +14,9 @@ public class PiggyBankIcon : MonoBehaviour
         // Reruns OnEnable on every gold change to refresh the count, icons and pulse.
         DataManager.OnPiggyBankGoldChange += OnEnable;
     }
+    void OnDestroy() {
+        DataManager.OnPiggyBankGoldChange -= OnEnable;
+    }
 
     void OnEnable()
     {

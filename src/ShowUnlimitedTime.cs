@@ -12,6 +12,8 @@ public class ShowUnlimitedTime : MonoBehaviour {
     void  ShowTimer()
     {
         int timer = (DateTime.Now.DayOfYear - PlayerPrefs.GetInt("UnLimitLife_Day")) * 24 * 60 * 60 + (DateTime.Now.Hour - PlayerPrefs.GetInt("UnLimitLife_Hour")) * 60 * 60 + (DateTime.Now.Minute - PlayerPrefs.GetInt("UnLimitLife_Minute")) * 60 + (DateTime.Now.Second - PlayerPrefs.GetInt("UnLimitLife_Second"));
+        if (timer < 0)
+            timer += DataManager.DaysOfLastYear() * 24 * 60 * 60;
         if (timer > 24 * 60 * 60) {
             CancelInvoke("ShowTimer");
             gameObject.SetActive(false);

@@ -10,6 +10,10 @@ public class Sliver : MonoBehaviour {
         instance = this;
          DataManager.OnSliverChange += ShowSliver;
     }
+    private void OnDestroy()
+    {
+        DataManager.OnSliverChange -= ShowSliver;
+    }
     void Start()
     {
         ShowSliver();

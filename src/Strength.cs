@@ -17,6 +17,10 @@ public class Strength : MonoBehaviour
         instance = this;
         DataManager.OnStrengthChange += ShowStrength;
     }
+    void OnDestroy()
+    {
+        DataManager.OnStrengthChange -= ShowStrength;
+    }
     void OnEnable()
     {
         ShowStrength();
@@ -28,6 +32,8 @@ public class Strength : MonoBehaviour
                 + (DateTime.Now.Hour - PlayerPrefs.GetInt("UnLimitLife_Hour")) * 60 * 60
                 + (DateTime.Now.Minute - PlayerPrefs.GetInt("UnLimitLife_Minute")) * 60
                 + (DateTime.Now.Second - PlayerPrefs.GetInt("UnLimitLife_Second"));
+        if (unLimitPastSecond < 0)
+            unLimitPastSecond += DataManager.DaysOfLastYear() * 24 * 60 * 60;
         icon[0].SetActive(unLimitPastSecond>=24*60*60);
         icon[1].SetActive(unLimitPastSecond < 24 * 60 * 60);
         strengthText.text = DataManager.GetStrengthCount().ToString();
@@ -38,6 +44,9 @@ public class Strength : MonoBehaviour
                   + (DateTime.Now.Hour - PlayerPrefs.GetInt("StrengthHour")) * 60 * 60
                   + (DateTime.Now.Minute - PlayerPrefs.GetInt("StrengthMinute")) * 60
                   + (DateTime.Now.Second - PlayerPrefs.GetInt("StrengthSecond"));
+        // A time saved last year: the day of the year began again at 1.
+        if (passedSecond < 0)
+            passedSecond += DataManager.DaysOfLastYear() * 24 * 60 * 60;
         int pastCount = passedSecond / (DataManager.strengthRecover * 60);
         DataManager.ChangeStrengthCount(pastCount);
         passedSecond = passedSecond % (DataManager.strengthRecover * 60);

@@ -39,6 +39,7 @@ public class TipManager : MonoBehaviour
         // Any press closes a combo or blue tip. The blue tip needs two presses; see ExitBlueTip.
         if (isComboTip && Input.GetMouseButtonDown(0))
         {
+            isComboTip = false;
             ExitComboTip();
         }
         if (isBlueTip && Input.GetMouseButtonDown(0))
@@ -243,7 +244,7 @@ public class TipManager : MonoBehaviour
     {
         isBlueTip = true;
         buleTipGo1.SetActive(true);
-        Canvas go1 = GameUIManager.instance.cardTarget.targetSlot[1].GetComponent<Canvas>();
+        Canvas go1 = GameUIManager.instance.cardTarget.targetSlot[GameManager.instance.targetCombo > 0 ? 2 : 1].GetComponent<Canvas>();
         go1.sortingLayerName = "Tip";
         go1.sortingOrder = 5;
         mask.DOFade(0.5f, 0.5f).Play();
@@ -258,13 +259,13 @@ public class TipManager : MonoBehaviour
         {
             buleTipGo1.SetActive(false);
             buleTipGo2.SetActive(true);
-            Canvas go1 = GameUIManager.instance.cardTarget.targetSlot[1].GetComponent<Canvas>();
+            Canvas go1 = GameUIManager.instance.cardTarget.targetSlot[GameManager.instance.targetCombo > 0 ? 2 : 1].GetComponent<Canvas>();
             go1.sortingLayerName = "Default";
             go1.sortingOrder = 5;
 
             // Target slots start after slot 0 and the blue cards: blueCardCount 2 and targetCard 3
-            // give slots 3, 4 and 5.
-            for (int i = 1 + GameManager.instance.blueCardCount; i < 1 + GameManager.instance.blueCardCount + GameManager.instance.targetCard; i++)
+            // give slots 3, 4 and 5, or 4, 5 and 6 with a combo target (slot 1 is then hidden).
+            for (int i = (GameManager.instance.targetCombo > 0 ? 2 : 1) + GameManager.instance.blueCardCount; i < (GameManager.instance.targetCombo > 0 ? 2 : 1) + GameManager.instance.blueCardCount + GameManager.instance.targetCard; i++)
             {
                 Canvas go = GameUIManager.instance.cardTarget.targetSlot[i].GetComponent<Canvas>();
                 go.sortingLayerName="Tip";
@@ -277,7 +278,7 @@ public class TipManager : MonoBehaviour
             buleTipGo2.SetActive(false);
             mask.DOFade(0, 0.25f).Play().OnComplete(() =>
             {
-                for (int i = 1 + GameManager.instance.blueCardCount; i < 1 + GameManager.instance.blueCardCount + GameManager.instance.targetCard; i++)
+                for (int i = (GameManager.instance.targetCombo > 0 ? 2 : 1) + GameManager.instance.blueCardCount; i < (GameManager.instance.targetCombo > 0 ? 2 : 1) + GameManager.instance.blueCardCount + GameManager.instance.targetCard; i++)
                 {
                     Canvas go = GameUIManager.instance.cardTarget.targetSlot[i].GetComponent<Canvas>();
                     go.sortingLayerName = "Default";
@@ -300,13 +301,15 @@ public class TipManager : MonoBehaviour
 
     private void RecycleTipLight(GameObject tipLight)
     {
-        // Kills tweens on the root renderer, hides the light, resets its position, rotation and
-        // root alpha to 0, then returns it to the pool.
+        // Kills tweens on the root renderer and on the faded light (child 1), hides the light,
+        // resets its position, rotation and the alpha of both to 0, then returns it to the pool.
         tipLight.GetComponent<SpriteRenderer>().DOKill();
+        tipLight.transform.GetChild(1).GetComponent<SpriteRenderer>().DOKill();
         tipLight.SetActive(false);
         tipLight.transform.position = new Vector3(0, 1000, 0);
         tipLight.transform.eulerAngles = new Vector3(0, -180, 0);
         tipLight.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+        tipLight.transform.GetChild(1).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         tipLightPool.Push(tipLight);
     }
 

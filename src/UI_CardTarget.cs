@@ -72,14 +72,14 @@ public class UI_CardTarget : MonoBehaviour {
 			}
 		}
 
-		// Blue cards take indices 1 to blueCardCount: with a count of 2, cards 1 and 2 get
-		// cardSprite[1].
+		// Blue cards come first among the cards: with a count of 2, cards 1 and 2 get
+		// cardSprite[1], or cards 2 and 3 with a combo target.
 		for (int i = 1; i < targetCard.Length; i++) {
 			targetCard[i].GetComponent<Image>().sprite = cardSprite[0];
 		}
 		if (GameManager.instance.blueCardCount > 0) {
 			for (int i = 1; i <= GameManager.instance.blueCardCount; i++) {
-				targetCard[i].GetComponent<Image>().sprite = cardSprite[1];
+				targetCard[targetCombo > 0 ? i + 1 : i].GetComponent<Image>().sprite = cardSprite[1];
 			}
 		}
 

@@ -10,6 +10,10 @@ public class UI_Level : MonoBehaviour {
 		// Reruns whenever the language changes, so the label follows the new language.
 		DataManager.OnChangeLanguage += Initialize;
 	}
+
+	void OnDestroy(){
+		DataManager.OnChangeLanguage -= Initialize;
+	}
 	
 	public void Initialize(){
 		string string_level;

@@ -17,6 +17,13 @@ public class UI_MainSceneAni : MonoBehaviour {
 
 	public GameObject moreButton;
 
+	private float logoPosY;
+
+	void Awake(){
+		// The logo's place in the scene, where each Ani starts from and bobs below.
+		logoPosY = logo.transform.localPosition.y;
+	}
+
 	void Start(){
 		// Run on PanelManager so loading goes on when this object is disabled; Unity stops a
 		// behaviour's coroutines when its object goes inactive.
@@ -26,7 +33,8 @@ public class UI_MainSceneAni : MonoBehaviour {
 	}
 
 	void OnEnable(){
-		// Re-enabling would otherwise stack a second endless bob on the logo.
+		// Re-enabling would otherwise stack a second endless bob on the logo; Ani puts the logo
+		// back in its place first.
 		logo.transform.DOKill ();
 		playButton.transform.DOKill ();
 		moreButton.transform.DOKill ();
@@ -34,7 +42,7 @@ public class UI_MainSceneAni : MonoBehaviour {
 	}
 
 	void Ani(){
-		float logoPosY = logo.transform.localPosition.y;
+		logo.transform.localPosition = new Vector3 (logo.transform.localPosition.x, logoPosY, logo.transform.localPosition.z);
 		logo.transform.DOLocalMoveY (logoPosY + 300, 0.75f).SetEase (Ease.OutQuad).From ().Play ().SetDelay (0.3f).OnComplete (() =>
 		           {
 			logo.transform.DOLocalMoveY (logoPosY - 15, 2).SetEase (Ease.Linear).Play ().SetLoops (-1, LoopType.Yoyo);

@@ -85,7 +85,9 @@ public class FarmTests
         Assert.Equal("GoldShop", TopPanel);
         Assert.Equal(0, DataManager.GetAniCount(0));
 
-        Game.Type("PanelGoldShop.Exit", "key G", "FeedController.BuyAnimal 0");
+        Game.Type("PanelGoldShop.Exit");
+        DataManager.ChangeGoldCount(999);
+        Game.Type("FeedController.BuyAnimal 0");
         Assert.Equal(1, DataManager.GetAniCount(0));
         Assert.Equal(994, DataManager.GetGoldCount());
         Assert.Single(Animals);
@@ -120,7 +122,8 @@ public class FarmTests
             Fed(0, 2, 1);
             DataManager.SetAnimalHungry(0, 2, true);
         });
-        Game.Type("key G", "FeedController.AnimalButton", "FeedController.BuyAnimal 0");
+        DataManager.ChangeGoldCount(999);
+        Game.Type("FeedController.AnimalButton", "FeedController.BuyAnimal 0");
         Assert.Equal(2, DataManager.GetAniCount(0));
         Assert.True(DataManager.GetAnimalTime(0, 1) >= 100);
     }
@@ -154,6 +157,12 @@ public class FarmTests
         Assert.All(Animals, a => Assert.Equal(AnimalStatus.Hungry, a.GetAnimalStatus()));
         Assert.Null(FeedController.instance.transform.Find("Farm").GetComponentsInChildren<AnimalGoldAni>().FirstOrDefault());
         Assert.False(FeedController.instance.collectButton.activeSelf);
+
+        // Fed last year, on a later day of the year than today: grown long since.
+        Fed(0, 1, 0);
+        PlayerPrefs.SetInt("0Animal1Time_Day", DateTime.Now.AddDays(-364).DayOfYear);
+        Game.Type("wait 1");
+        Assert.Equal(AnimalStatus.Collect, chicken.GetAnimalStatus());
     }
 
     [Theory]
@@ -200,7 +209,8 @@ public class FarmTests
             PlayerPrefs.SetInt("FarmCapacity", 2);
         });
         PlayerPrefs.SetInt("Sliver", 500);
-        Game.Type("key G", "FeedController.BuyFood 1", "FeedController.AnimalButton");
+        DataManager.ChangeGoldCount(999);
+        Game.Type("FeedController.BuyFood 1", "FeedController.AnimalButton");
         Assert.Equal(locked, Animals.Single().GetAnimalStatus() == AnimalStatus.Hungry);
         Assert.Equal(locked, FeedController.instance.animalLock[1].activeSelf);
         Game.Type("FeedController.BuyAnimal 1");
@@ -228,7 +238,9 @@ public class FarmTests
         Game.Type("PanelFarmCapacity.Expand");
         Assert.Equal("GoldShop", TopPanel);
         Assert.Equal(2, DataManager.GetFarmCapacity());
-        Game.Type("PanelGoldShop.Exit", "key G", "PanelFarmCapacity.Expand");
+        Game.Type("PanelGoldShop.Exit");
+        DataManager.ChangeGoldCount(999);
+        Game.Type("PanelFarmCapacity.Expand");
         Assert.Equal(3, DataManager.GetFarmCapacity());
         Assert.Equal(987, DataManager.GetGoldCount());
     }

@@ -117,20 +117,21 @@ public class MapTests
     }
 
     [Theory]
-    [InlineData(false, "Level,LivesShop")]
-    [InlineData(true, "")]
-    public void PlayWithoutALifeOpensTheLivesShopUnlessLivesAreUnlimited(bool unlimited, string panels)
+    [InlineData(-1, "Level,LivesShop")]
+    [InlineData(0, "")]
+    [InlineData(364, "Level,LivesShop")]
+    public void PlayWithoutALifeOpensTheLivesShopUnlessLivesAreUnlimited(int unlimitedDaysAgo, string panels)
     {
         StartWith(1);
         PlayerPrefs.SetInt("Strength", 0);
-        if (unlimited)
+        if (unlimitedDaysAgo >= 0)
         {
-            PlayerPrefs.SetInt("UnLimitLife_Day", System.DateTime.Now.DayOfYear);
+            PlayerPrefs.SetInt("UnLimitLife_Day", System.DateTime.Now.AddDays(-unlimitedDaysAgo).DayOfYear);
             PlayerPrefs.SetInt("UnLimitLife_Hour", System.DateTime.Now.Hour);
         }
         Game.Type("MainScene.PlayGame", "LevelButton.EnterLevel 1", "PanelLevel.Play");
         Assert.Equal(panels, string.Join(",", PanelManager.instance.panelStack.Reverse().Select(p => p.name)));
-        Assert.Equal(unlimited ? SceneType.Play : SceneType.Level, SceneManager.instance.nowScene);
+        Assert.Equal(panels == "" ? SceneType.Play : SceneType.Level, SceneManager.instance.nowScene);
     }
 
     [Fact]
@@ -188,17 +189,18 @@ public class MapTests
 
     /// <summary>
     /// Every reason from the given one down is pending; Next opens only the first, and the stage
-    /// advances only when the next level wins.
+    /// advances only when the next level wins. The download ad is due from its third map visit on.
     /// </summary>
     [Theory]
     [InlineData(0, "BoxBonus")]
     [InlineData(1, "PiggyBank")]
     [InlineData(2, "Rate")]
     [InlineData(3, "Download")]
+    [InlineData(3, "Download", 5)]
     [InlineData(4, "SaleOff")]
     [InlineData(5, "Level")]
     [InlineData(6, "LevelHard")]
-    public void NextOpensOnePanelByPriority(int first, string panel)
+    public void NextOpensOnePanelByPriority(int first, string panel, int visits = 2)
     {
         StartWith(11, () =>
         {
@@ -206,7 +208,7 @@ public class MapTests
             PlayerPrefs.SetInt("LevelBox10", first > 0 ? 1 : 0);
             PlayerPrefs.SetInt("PiggyBankTip", first > 1 ? 1 : 0);
             LevelButtonManager.isRate = first <= 2;
-            LevelButtonManager.enterLevelSceneCount = first <= 3 ? 2 : 0;
+            LevelButtonManager.enterLevelSceneCount = first <= 3 ? visits : 0;
             LevelButtonManager.isSale = first <= 4;
             LevelButtonManager.isEnterNext = first <= 5;
             LevelButtonManager.isRetry = true;

@@ -84,6 +84,12 @@ public class MetaTests : IDisposable
         Assert.Equal("5", strength.strengthText.text);
         Assert.True(strength.fullText.activeSelf && !strength.timerText.gameObject.activeSelf);
         Assert.Equal(60, PlayerPrefs.GetInt("StrengthTimerSecond"));
+
+        // A time saved last year, on a later day of the year than today.
+        PlayerPrefs.SetInt("Strength", 2);
+        Stamp("Strength", 364 * 24);
+        Game.Type("wait 1");
+        Assert.Equal("5", strength.strengthText.text);
     }
 
     [Fact]
@@ -106,16 +112,24 @@ public class MetaTests : IDisposable
         Game.Type("PanelManager.ExitPanel", "FeedIcon.EnterFeedScene", "wait 1", "BackLevel.BackToLevelScene", "wait 1");
         Assert.True(unlimited.gameObject.activeInHierarchy);
         Assert.Matches("^(24:00:00|23:59:5[89])$", unlimited.time.text);
+
+        // A day bought last year is over too.
+        Stamp("UnLimitLife_", 364 * 24);
+        Game.Type("wait 1");
+        Assert.False(unlimited.gameObject.activeInHierarchy);
+        DataManager.ChangeStrengthCount(0);
+        Assert.True(strength.icon[0].activeSelf);
     }
 
     [Theory]
-    [InlineData(false, 4)]
-    [InlineData(true, 5)]
-    public void LosingReportsOnceAndSpendsALifeOutsideAnUnlimitedDay(bool unlimited, int lives)
+    [InlineData(null, 4)]
+    [InlineData(23.0, 5)]
+    [InlineData(364 * 24.0, 4)]
+    public void LosingReportsOnceAndSpendsALifeOutsideAnUnlimitedDay(double? unlimitedHoursAgo, int lives)
     {
         Game.Start();
-        if (unlimited)
-            Stamp("UnLimitLife_", 23);
+        if (unlimitedHoursAgo != null)
+            Stamp("UnLimitLife_", unlimitedHoursAgo.Value);
         Game.Type(stuck.Append("PanelContinue.Fail").ToArray());
         Assert.True(Sent(20001));
         Assert.Single(Game.Output, line => line.EndsWith("saveParam 40001"));
@@ -127,15 +141,39 @@ public class MetaTests : IDisposable
     public void GoldSilverAndCapacityFollowTheirChanges()
     {
         StartOnTheMap(true);
-        Game.Type("key G");
+        DataManager.ChangeGoldCount(999);
         Assert.Equal("999", In<Gold>(SceneManager.instance.levelGo[0]).goldText.text);
-        Assert.Equal(9, DataManager.GetToolCount(0));
 
         Game.Type("FeedIcon.EnterFeedScene", "wait 1", "FeedController.AnimalButton");
         GameObject feed = SceneManager.instance.feedGo[0];
         Assert.Equal("0/1", In<Capacity>(feed).capacityText.text);
         Game.Type("FeedController.BuyAnimal 0", "wait 1", "FeedController.FoodButton", "FeedController.BuyFood 0");
         Assert.Equal(("1/1", "993", "950"), (In<Capacity>(feed).capacityText.text, In<Gold>(feed).goldText.text, In<Sliver>(feed).sliverText.text));
+    }
+
+    [Fact]
+    public void DestroyedObjectsLeaveTheStaticEvents()
+    {
+        Game.Start(() =>
+        {
+            DataManager.SetStageStatus(7, false);
+            DataManager.SetStageStatus(8, false);
+            PlayerPrefs.SetInt("PiggyBankTip", 1);
+        });
+        Game.Type("MainScene.PlayGame", "wait 3", "key Escape", "wait 1", "PanelPause.QiutLevel", "wait 1", "PanelQuitLevel.OK", "wait 1",
+            "PanelRetry.Retry", "wait 2", "PanelLevel.Exit", "wait 1", "Gold.ButtonAdd", "wait 1", "PanelGoldShop.Exit", "wait 1",
+            "PiggyBankIcon.Enter", "wait 1", "PanelPiggyBank.Exit", "wait 1", "FeedIcon.EnterFeedScene", "wait 2");
+        Func<string[]> handlers = () => typeof(DataManager).Assembly.GetTypes()
+            .SelectMany(t => t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType))
+            .SelectMany(f => ((Delegate)f.GetValue(null))?.GetInvocationList() ?? new Delegate[0])
+            .Where(d => d.Target is UnityEngine.Object).Select(d => d.Target.GetType().Name).ToArray();
+        Assert.Subset(handlers().ToHashSet(), new[] { "Capacity", "ChangePosByLanguage", "Gold", "Language", "MainScene", "MenuButton",
+            "PanelGoldShop", "PanelPause", "PanelPiggyBank", "PiggyBankIcon", "Sliver", "Strength", "UI_Level" }.ToHashSet());
+        foreach (GameObject root in Scene.Roots)
+            UnityEngine.Object.Destroy(root);
+        Game.Type("wait 1");
+        Assert.Empty(handlers());
     }
 
     [Fact]
@@ -157,6 +195,20 @@ public class MetaTests : IDisposable
         Assert.Equal("Уровень - 1", level.text);
         PanelPause pause = Game.Find<PanelPause>();
         Assert.Same(pause.languageSprite[10], pause.languageImag.sprite);
+    }
+
+    [Theory]
+    [InlineData("Indian", "स्तर 1", "स्कोर : 05000", 1)]
+    [InlineData("Italian", "Livello1", "Punteggio : 05000", 0)]
+    public void ThePassPanelCountsTheScoreInTheSavedLanguageAndFont(string language, string level, string score, int levelFont)
+    {
+        Game.Start();
+        PlayerPrefs.SetString("Language", language);
+        Game.Type(win);
+        Game.Type("wait 2");
+        PanelPass pass = Game.Find<PanelPass>();
+        Assert.Equal((level, score), (pass.levelText.text, pass.scoreText.text));
+        Assert.Same(pass.font[levelFont], pass.levelText.font);
     }
 
     [Fact]
@@ -235,18 +287,31 @@ public class MetaTests : IDisposable
         Assert.Equal(0, ads.childCount);
     }
 
-    [Fact]
-    public void CrossPromoIconShowsAGameOpensItAndTurnsToTheNext()
+    // With stored, the first icon lies in Resources already, where a download stores it.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CrossPromoIconShowsAGameOpensItAndTurnsToTheNext(bool stored)
     {
-        Game.Start(() => DataManager.SetStageStatus(8, false));
-        LoadIcon icon = Game.Find<LoadIcon>();
-        Assert.True(icon.image[0].enabled);
-        Assert.True(icon.tip.activeSelf);
-        Game.Type("LoadIcon.button");
-        Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.game1"));
-        Assert.False(icon.tip.activeSelf);
-        Game.Type("wait 45", "LoadIcon.button");
-        Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.game2"));
+        string icon0 = Path.Combine(AppContext.BaseDirectory, "Resources", "Icon0.png");
+        if (stored)
+            File.Copy(Path.Combine(servers, "www.ads.example", "img", "icon.png"), icon0, true);
+        try
+        {
+            Game.Start(() => DataManager.SetStageStatus(8, false));
+            LoadIcon icon = Game.Find<LoadIcon>();
+            Assert.True(icon.image[0].enabled);
+            Assert.True(icon.tip.activeSelf);
+            Game.Type("LoadIcon.button");
+            Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.game1"));
+            Assert.False(icon.tip.activeSelf);
+            Game.Type("wait 45", "LoadIcon.button");
+            Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.game2"));
+        }
+        finally
+        {
+            File.Delete(icon0);
+        }
     }
 
     [Fact]
@@ -277,6 +342,7 @@ public class MetaTests : IDisposable
         Game.Type("PanelManager.EnterPanel Pause", "wait 1", "PanelPause.QiutGame", "wait 1");
         PanelDownload download = Game.Find<PanelDownload>();
         Assert.True(download.cancel.activeSelf);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "com.example.farmsortDownLoad.png")));
         // A touch on the ad image.
         Game.Type("PanelDownload.adbutton");
         Assert.True(Game.Saw("OpenURL http://market.example/details?id=com.example.farmsort"));
@@ -292,11 +358,18 @@ public class MetaTests : IDisposable
         Game.Start();
         Game.Type("key Escape");
         Assert.True(Sent(2));
+        // A, G and D are test-mode keys.
+        Game.Type("key A", "key G", "key D", "wait 3");
+        Assert.Empty(PanelManager.instance.panelStack);
+        Assert.Equal((0, 0, 1), (DataManager.GetGoldCount(), DataManager.GetToolCount(0), PlayerPrefs.GetInt("First")));
+        DataManager.isTest = true;
         Game.Type("key A");
         Assert.IsType<PanelBoxBonusPanel>(PanelManager.instance.panelStack.Peek());
         Game.Type("wait 3");
         Assert.Empty(PanelManager.instance.panelStack);
         Assert.Equal((10, 1), (DataManager.GetGoldCount(), DataManager.GetToolCount(0)));
+        Game.Type("key G");
+        Assert.Equal((1009, 10), (DataManager.GetGoldCount(), DataManager.GetToolCount(0)));
         Game.Type("key D");
         Assert.Equal(0, PlayerPrefs.GetInt("First"));
     }

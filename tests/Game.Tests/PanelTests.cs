@@ -125,6 +125,7 @@ public class PanelTests
         const string second = "http://market.example/details?id=com.example.cardsort";
         PanelPause pause = Pause(0, () => DataManager.SetStageStatus(8, false));
         Assert.True(pause.isLoaded && pause.AdGo.activeSelf);
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "com.example.farmsortPause.png")));
         Game.Type("PanelPause.OpenAD");
         Assert.True(Game.Saw("OpenURL " + first));
         Assert.Equal(1, PlayerPrefs.GetInt(first));
@@ -233,9 +234,19 @@ public class PanelTests
         Game.Type("MainScene.PlayGame", "wait 1", "PanelManager.EnterPanel Gift", "wait 1", "PanelGift.Watch", "wait 1");
         Assert.True(Sent(8));
         Assert.IsType<PanelGiftBonus>(Top);
-        Game.Type("PanelGiftBonus.Collect", "wait 2");
+        Game.Type("PanelGiftBonus.Collect", "PanelGiftBonus.Collect", "wait 2");
         Assert.Equal(1, DataManager.GetGoldCount());
         Assert.Null(Top);
+    }
+
+    [Fact]
+    public void TheGoldGetPanelClosedByHandLeavesTheShopOpen()
+    {
+        Game.Start(() => PlayerPrefs.SetInt("PalyGameTimes", 1));
+        Game.Type("MainScene.PlayGame", "wait 1", "Gold.ButtonAdd", "wait 1");
+        Game.Find<SystemNotify>().notifyItemBought("2");
+        Game.Type("wait 1.6", "PanelGoldGet.Exit", "wait 1");
+        Assert.IsType<PanelGoldShop>(Top);
     }
 
     [Theory]

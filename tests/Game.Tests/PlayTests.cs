@@ -1,6 +1,9 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PlayTests
@@ -58,7 +61,12 @@ public class PlayTests
         Game.Start();
         Game.Type("MainScene.PlayGame", "wait 3");
         Assert.True(At("1 1 1").isPressed);
-        Game.Type("tap 2 0 2", "tap 1 1 1", "tap 0 2 0", "tap 1 1 3", "tap 0 2 2", "wait 6");
+        Game.Type("tap 2 0 2");
+        // The first touch closed the card tip: its lights are back in the pool, faded out and still.
+        var lights = (Stack<GameObject>)typeof(TipManager).GetField("tipLightPool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TipManager.instance);
+        Assert.NotEmpty(lights);
+        Assert.All(lights, light => Assert.Equal(0, light.transform.GetChild(1).GetComponent<SpriteRenderer>().color.a));
+        Game.Type("tap 1 1 1", "tap 0 2 0", "tap 1 1 3", "tap 0 2 2", "wait 6");
         Assert.IsType<PanelPass>(PanelManager.instance.panelStack.Peek());
         Assert.True(Game.Saw("saveParam 30001"));
         // Five picks in a row (100 to 500) and seven hand cards left at 500 each.
@@ -108,6 +116,68 @@ public class PlayTests
         Game.Type("tap 0 4 2", "wait 8");
         Assert.IsType<PanelPass>(PanelManager.instance.panelStack.Peek());
         Assert.Equal(3, DataManager.GetStageStars(16));
+    }
+
+    [Fact]
+    public void AComboTipClosedUnderThePauseLeavesTheNextTipAlone()
+    {
+        Game.Start(() =>
+        {
+            PlayerPrefs.SetInt("PalyGameTimes", 1);
+            DataManager.SetStageStatus(3, false);
+            DataManager.SetStageStatus(4, false);
+            PlayerPrefs.SetInt("LevelBox3", 1);
+            foreach (string tip in new[] { "CardTip", "ScaleTip", "SaveAreaTip" })
+                PlayerPrefs.SetInt(tip, 1);
+        });
+        Game.Type("MainScene.PlayGame", "wait 1", "LevelButton.EnterLevel 3", "wait 1", "PanelLevel.Play", "wait 3", "key Escape", "wait 1", "tap hand",
+            "PanelPause.QiutLevel", "wait 1", "PanelQuitLevel.OK", "wait 1", "PanelRetry.Retry", "wait 2", "PanelLevel.Exit", "wait 1",
+            "LevelButton.EnterLevel 4", "wait 1", "PanelLevel.Play", "wait 3");
+        Assert.True(TipManager.instance.buleTipGo1.activeSelf);
+        // The blue tip's first touch turns it to its second prompt over the mask.
+        Game.Type("tap hand", "wait 1");
+        Assert.True(TipManager.instance.buleTipGo2.activeSelf);
+        Assert.True(TipManager.instance.mask.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void WithAComboGoalTheBlueTargetCardsComeAfterTheComboSlot()
+    {
+        Play(4);
+        UI_CardTarget target = GameUIManager.instance.cardTarget;
+        target.ResetData();
+        IEnumerator deal = target.Initialize(5, Gm.targetCard);
+        deal.MoveNext();
+        Assert.Equal(new[] { 0, 1, 1, 0 }, target.targetCard.Skip(1).Take(4).Select(c => System.Array.IndexOf(target.cardSprite, c.GetComponent<Image>().sprite)));
+    }
+
+    [Theory]
+    [InlineData(4, "1 0 7")]
+    [InlineData(5, "1 0 3")]
+    [InlineData(5, "1 0 7")]
+    public void CardsOfALeftLevelGoBackToThePoolWithoutTheirKind(int stage, string cell)
+    {
+        Play(stage);
+        Card card = At(cell);
+        Assert.True(card.isLeaf || card.isMossUpDown || card.isVineUpDown);
+        Game.Type("key Escape", "wait 1", "PanelPause.QiutLevel", "wait 1", "PanelQuitLevel.OK", "wait 1", "PanelRetry.Retry", "wait 2");
+        Assert.False(card.gameObject.activeSelf);
+        Assert.Equal((false, false, false, 0), (card.isLeaf, card.isMossUpDown, card.isVineUpDown, card.upDownValue));
+    }
+
+    [Fact]
+    public void ACardUncoveredAgainWhileItTurnsEndsFaceUp()
+    {
+        Play(1);
+        Card top = At("2 0 2"), under = At("1 1 3");
+        Assert.True(under.isBack && under.isPressed);
+        // Taken, put back and taken again at once: the first turn is still under way.
+        top.SetOtherPressed(true);
+        top.SetOtherPressed(false);
+        top.SetOtherPressed(true);
+        Game.Type("wait 1");
+        Assert.False(under.isBack);
+        Assert.Equal(0, under.transform.localEulerAngles.y, 1);
     }
 
     [Theory]

@@ -42,6 +42,16 @@ public class StartTests
     }
 
     [Fact]
+    public void TheTitleLogoComesBackToItsPlaceAfterTheMap()
+    {
+        Game.Start(() => PlayerPrefs.SetInt("PalyGameTimes", 1));
+        Transform logo = Game.Find<UI_MainSceneAni>().logo.transform;
+        // Left for the map and back at once, while the logo bobs well below its place.
+        Game.Type("MainScene.PlayGame", "key Escape", "PanelPause.MainMenu", "wait 0.7");
+        Assert.InRange(logo.localPosition.y, -5f, 0f);
+    }
+
+    [Fact]
     public void BackKeyOpensPauseOnTheMapAndClosesTheTopPanel()
     {
         Game.Start(() => PlayerPrefs.SetInt("PalyGameTimes", 1));
