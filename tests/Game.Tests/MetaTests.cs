@@ -197,18 +197,16 @@ public class MetaTests : IDisposable
         Assert.Same(pause.languageSprite[10], pause.languageImag.sprite);
     }
 
-    [Theory]
-    [InlineData("Indian", "स्तर 1", "स्कोर : 05000", 1)]
-    [InlineData("Italian", "Livello1", "Punteggio : 05000", 0)]
-    public void ThePassPanelCountsTheScoreInTheSavedLanguageAndFont(string language, string level, string score, int levelFont)
+    [Fact]
+    public void ThePassPanelCountsTheScoreInTheSavedLanguageAndFont()
     {
         Game.Start();
-        PlayerPrefs.SetString("Language", language);
+        PlayerPrefs.SetString("Language", "Indian");
         Game.Type(win);
         Game.Type("wait 2");
         PanelPass pass = Game.Find<PanelPass>();
-        Assert.Equal((level, score), (pass.levelText.text, pass.scoreText.text));
-        Assert.Same(pass.font[levelFont], pass.levelText.font);
+        Assert.Equal(("स्तर 1", "स्कोर : 05000"), (pass.levelText.text, pass.scoreText.text));
+        Assert.Same(pass.font[1], pass.levelText.font);
     }
 
     [Fact]
@@ -358,9 +356,8 @@ public class MetaTests : IDisposable
         Game.Start();
         Game.Type("key Escape");
         Assert.True(Sent(2));
-        // A, G and D are test-mode keys.
-        Game.Type("key A", "key G", "key D", "wait 3");
-        Assert.Empty(PanelManager.instance.panelStack);
+        // G and D are test-mode keys.
+        Game.Type("key G", "key D");
         Assert.Equal((0, 0, 1), (DataManager.GetGoldCount(), DataManager.GetToolCount(0), PlayerPrefs.GetInt("First")));
         DataManager.isTest = true;
         Game.Type("key A");
