@@ -92,17 +92,7 @@ public class LoadIcon : MonoBehaviour {
             
             Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             image[0].sprite = newSprite;
-            // Shown as LoadTexture shows a downloaded icon.
-            for (int i = 0; i < image.Length; i++)
-            {
-                image[i].enabled = true;
-            }
-            if (tool.Length > 0)
-            {
-                tool[0].transform.localPosition = new Vector3(-180, 45, 0);
-                tool[1].transform.localPosition = new Vector3(-60, 45, 0);
-                tool[2].transform.localPosition = new Vector3(60, 45, 0);
-            }
+            ShowIcon();
         }
         if (PlayerPrefs.GetInt("LoadIconIndex") * 5 + 2 >= 0 && PlayerPrefs.GetInt("LoadIconIndex") * 5 + 2 < texts.Length)
         {
@@ -131,16 +121,7 @@ public class LoadIcon : MonoBehaviour {
                 Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                 image[0].sprite = newSprite;
 
-                for (int i = 0; i < image.Length; i++)
-                {
-                    image[i].enabled = true;
-                }
-                if (tool.Length > 0)
-                {
-                    tool[0].transform.localPosition = new Vector3(-180, 45, 0);
-                    tool[1].transform.localPosition = new Vector3(-60, 45, 0);
-                    tool[2].transform.localPosition = new Vector3(60, 45, 0);
-                }
+                ShowIcon();
 
                 string path =  Application.dataPath + "/Resources/Icon" + PlayerPrefs.GetInt("LoadIconIndex") + ".png";
                 byte[] data = texture.EncodeToPNG();
@@ -154,6 +135,20 @@ public class LoadIcon : MonoBehaviour {
         catch
         {
             Debug.Log("E");
+        }
+    }
+    // Shows the icon's images and moves the tools aside for them, for a stored or a downloaded icon.
+    void ShowIcon()
+    {
+        for (int i = 0; i < image.Length; i++)
+        {
+            image[i].enabled = true;
+        }
+        if (tool.Length > 0)
+        {
+            tool[0].transform.localPosition = new Vector3(-180, 45, 0);
+            tool[1].transform.localPosition = new Vector3(-60, 45, 0);
+            tool[2].transform.localPosition = new Vector3(60, 45, 0);
         }
     }
     void Button(string url)
