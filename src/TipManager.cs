@@ -34,6 +34,14 @@ public class TipManager : MonoBehaviour
         instance = this;
     }
 
+    /// <summary>
+    /// The first target card slot: 1, or 2 behind the combo slot when the level has a combo goal.
+    /// </summary>
+    int FirstCardSlot
+    {
+        get { return GameManager.instance.targetCombo > 0 ? 2 : 1; }
+    }
+
     void Update()
     {
         // Any press closes a combo or blue tip. The blue tip needs two presses; see ExitBlueTip.
@@ -244,7 +252,7 @@ public class TipManager : MonoBehaviour
     {
         isBlueTip = true;
         buleTipGo1.SetActive(true);
-        Canvas go1 = GameUIManager.instance.cardTarget.targetSlot[GameManager.instance.targetCombo > 0 ? 2 : 1].GetComponent<Canvas>();
+        Canvas go1 = GameUIManager.instance.cardTarget.targetSlot[FirstCardSlot].GetComponent<Canvas>();
         go1.sortingLayerName = "Tip";
         go1.sortingOrder = 5;
         mask.DOFade(0.5f, 0.5f).Play();
@@ -259,13 +267,13 @@ public class TipManager : MonoBehaviour
         {
             buleTipGo1.SetActive(false);
             buleTipGo2.SetActive(true);
-            Canvas go1 = GameUIManager.instance.cardTarget.targetSlot[GameManager.instance.targetCombo > 0 ? 2 : 1].GetComponent<Canvas>();
+            Canvas go1 = GameUIManager.instance.cardTarget.targetSlot[FirstCardSlot].GetComponent<Canvas>();
             go1.sortingLayerName = "Default";
             go1.sortingOrder = 5;
 
             // Target slots start after slot 0 and the blue cards: blueCardCount 2 and targetCard 3
             // give slots 3, 4 and 5, or 4, 5 and 6 with a combo target (slot 1 is then hidden).
-            for (int i = (GameManager.instance.targetCombo > 0 ? 2 : 1) + GameManager.instance.blueCardCount; i < (GameManager.instance.targetCombo > 0 ? 2 : 1) + GameManager.instance.blueCardCount + GameManager.instance.targetCard; i++)
+            for (int i = FirstCardSlot + GameManager.instance.blueCardCount; i < FirstCardSlot + GameManager.instance.blueCardCount + GameManager.instance.targetCard; i++)
             {
                 Canvas go = GameUIManager.instance.cardTarget.targetSlot[i].GetComponent<Canvas>();
                 go.sortingLayerName="Tip";
@@ -278,7 +286,7 @@ public class TipManager : MonoBehaviour
             buleTipGo2.SetActive(false);
             mask.DOFade(0, 0.25f).Play().OnComplete(() =>
             {
-                for (int i = (GameManager.instance.targetCombo > 0 ? 2 : 1) + GameManager.instance.blueCardCount; i < (GameManager.instance.targetCombo > 0 ? 2 : 1) + GameManager.instance.blueCardCount + GameManager.instance.targetCard; i++)
+                for (int i = FirstCardSlot + GameManager.instance.blueCardCount; i < FirstCardSlot + GameManager.instance.blueCardCount + GameManager.instance.targetCard; i++)
                 {
                     Canvas go = GameUIManager.instance.cardTarget.targetSlot[i].GetComponent<Canvas>();
                     go.sortingLayerName = "Default";
